@@ -1,0 +1,10 @@
+using UnityEngine;
+
+/// <summary>
+/// Two corners of a rectangle; both default to the origin.
+/// </summary>
+public class Boundary
+{
+	public Vector2 min = Vector2.zero;
+	public Vector2 max = Vector2.zero;
+}

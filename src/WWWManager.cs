@@ -1,0 +1,111 @@
+using UnityEngine;
+using System.Text;
+
+public class WWWManager
+{
+	private WWW _connection;
+	private WWWForm _form;
+	private string _url;
+	private bool _debugMode;
+	
+	public WWWManager(string url, bool debug)
+	{
+		_url = url;
+		_debugMode = debug;
+		if(!debug){
+			_form = new WWWForm();
+		}
+	}
+	
+	public bool IsDone()
+	{		
+		if(_connection != null)
+			return _connection.isDone; 
+		else
+			return false;
+	}
+	
+	public string GetErrorMsg()
+	{
+		if(_connection != null)
+		 	return _connection.error;
+		else
+			return null;
+	}
+	
+	public byte[] GetBytes()
+	{
+		if(_connection != null)
+			return _connection.bytes;
+		else
+			return null;
+	}
+	
+	public string GetContent()
+	{
+		if(_connection != null)
+		{
+			UTF8Encoding enc = new UTF8Encoding();
+			return enc.GetString(_connection.bytes);
+		}
+		else
+			return null;
+	}
+	
+	public void AddField(string field, string value)
+	{	
+		if(_form != null){;
+			_form.AddField(field, WWW.EscapeURL(value));
+		}
+		else
+		{
+			
+			int ret = _url.IndexOf("?");
+ 
+			if(ret<0){
+				_url += "?";
+			}else{
+				_url += "&";
+			}
+			
+			_url += field + "=" + WWW.EscapeURL(value);
+		}
+	}
+	
+	public void AddField(string field, int value)
+	{	
+		AddField(field, WWW.EscapeURL(value.ToString()));
+	}
+	
+	public void AddBinaryField(string field, byte[] contents, string fileName, string mimeType)
+	{
+		if(_form != null)
+		{
+			_form.AddBinaryData(field, contents, fileName, mimeType);
+		}
+	}
+	
+	public void Submit()
+	{
+		if(_connection != null)
+		{
+			_connection.Dispose();
+			_connection = null;
+		}
+		if(_form != null)
+		{
+			_connection = new WWW(_url, _form);
+		}
+		else
+		{
+			_connection = new WWW(_url);
+			Debug.Log("url = " + _url);
+		}
+		
+	}
+	
+	public string getURL()
+	{
+		return _url;
+	}
+}
