@@ -1,0 +1,44 @@
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using UnityEngine;
+
+/// <summary>
+/// The scene builders: each does what the scene file did. It creates the objects, adds the project's scripts,
+/// sets their inspector fields and registers the placeholders. A scene is built by the method of its name;
+/// the official race scenes of MainScript.cenasGameplay share one builder.
+/// </summary>
+public static partial class Scenes
+{
+	public static void Register()
+	{
+		List<string> names = new List<string> { "Logo", "Menu", "Garage", "Editor", "TrackselectionNovice", "TrackselectionAdvanced",
+			"TrackselectionPro", "TrackselectionPlayer", "TrackselectionDownloaded", "SelectionPistasPlayers", "PistaPlayer", "Win" };
+		names.AddRange(MainScript.cenasGameplay);
+		Engine.scenes = names;
+		Engine.sceneBuilder = Build;
+	}
+
+	static void Build(string name)
+	{
+		int race = Array.IndexOf(MainScript.cenasGameplay, name);
+		Type[] parameters = race >= 0 ? new Type[] { typeof(int) } : Type.EmptyTypes;
+		MethodInfo builder = typeof(Scenes).GetMethod(race >= 0 ? "Race" : name, BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public, null, parameters, null);
+		if (builder == null) throw new ArgumentException("no scene named " + name);
+		builder.Invoke(null, race >= 0 ? new object[] { race } : null);
+	}
+
+	/// <summary>A new object, under a parent when one is given.</summary>
+	public static GameObject Obj(string name, GameObject parent = null)
+	{
+		GameObject go = new GameObject(name);
+		if (parent != null) go.transform.parent = parent.transform;
+		return go;
+	}
+
+	/// <summary>A new object carrying the script T.</summary>
+	public static T Add<T>(string name, GameObject parent = null) where T : Component
+	{
+		return Obj(name, parent).AddComponent<T>();
+	}
+}

@@ -1,0 +1,6 @@
+// Stand-in for the EZ GUI plugin's UIBtnChangePanel.
+using UnityEngine;
+
+public class UIBtnChangePanel : MonoBehaviour
+{
+}

@@ -1,0 +1,8 @@
+// Stand-in for the EZ GUI plugin's UIPanel, the panel a UIPanelManager shows.
+using UnityEngine;
+
+public class UIPanel : MonoBehaviour
+{
+	public int index;
+	public bool IsTransitioning;
+}

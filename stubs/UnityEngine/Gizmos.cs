@@ -1,0 +1,9 @@
+// Stand-in for the engine's Gizmos: editor drawing, which draws nothing here.
+namespace UnityEngine
+{
+	public static class Gizmos
+	{
+		public static void DrawSphere(Vector3 center, float radius) { }
+		public static void DrawLine(Vector3 from, Vector3 to) { }
+	}
+}
