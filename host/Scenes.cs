@@ -41,4 +41,28 @@ public static partial class Scenes
 	{
 		return Obj(name, parent).AddComponent<T>();
 	}
+
+	/// <summary>A label with its text.</summary>
+	public static SpriteText Text(string name, GameObject parent, string text = "")
+	{
+		SpriteText label = Add<SpriteText>(name, parent);
+		label.Text = text;
+		return label;
+	}
+
+	/// <summary>A panel manager whose child panels carry the given names, in that order; the first comes in first.</summary>
+	public static UIPanelManager Panels(string name, GameObject parent, params string[] panelNames)
+	{
+		UIPanelManager manager = Add<UIPanelManager>(name, parent);
+		foreach (string panel in panelNames) Obj(panel, manager.gameObject);
+		return manager;
+	}
+
+	/// <summary>The child object of the given name, anywhere below the parent.</summary>
+	public static GameObject Child(GameObject parent, string name)
+	{
+		foreach (Transform t in parent.GetComponentsInChildren<Transform>(true))
+			if (t.name == name) return t.gameObject;
+		return null;
+	}
 }

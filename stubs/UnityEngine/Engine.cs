@@ -28,6 +28,27 @@ namespace UnityEngine
 			Console.Error.WriteLine(e.GetType().Name + ": " + e.Message + "\n" + e.StackTrace);
 		}
 
+		/// <summary>Takes an object tree out of the scene, as a prefab asset: it does not run and is not found, but it can be instantiated.</summary>
+		public static GameObject Prefab(GameObject root)
+		{
+			objects.Remove(root);
+			foreach (Transform child in root.transform.Children()) Prefab(child.gameObject);
+			return root;
+		}
+
+		/// <summary>Destroys every object, kept ones too, and sets time and input back, as a new start of the program.</summary>
+		public static void Reset()
+		{
+			foreach (GameObject go in objects.ToArray())
+				if (!go.destroyed && go.transform.parent == null) go.DestroyNow();
+			destroyQueue.Clear();
+			pendingLevel = null;
+			quitRequested = false;
+			errors.Clear();
+			Time.timeScale = 1f;
+			Input.EndFrame();
+		}
+
 		internal static Type FindType(string name)
 		{
 			foreach (System.Reflection.Assembly a in AppDomain.CurrentDomain.GetAssemblies())

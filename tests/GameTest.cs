@@ -1,0 +1,52 @@
+using System;
+using System.IO;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Base of the tests: each test starts the program afresh (no objects, the game's static state as at start)
+/// with PlayerPrefs in its own file, and drives it through the host's scene builders and commands.
+/// </summary>
+public abstract class GameTest : IDisposable
+{
+	protected readonly string prefsFile = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid().ToString("N") + ".prefs");
+
+	protected GameTest()
+	{
+		Environment.SetEnvironmentVariable("GAME_PREFS", prefsFile);
+		Environment.SetEnvironmentVariable("GAME_OFFLINE", null);
+		Engine.Reset();
+		foreach (Type t in typeof(MainScript).Assembly.GetTypes())
+			if (t.TypeInitializer != null && !t.IsGenericTypeDefinition) t.TypeInitializer.Invoke(null, null);
+		Scenes.Register();
+	}
+
+	/// <summary>Builds the scene as the host does, then runs one frame so its scripts have started.</summary>
+	protected void Load(string scene)
+	{
+		Engine.LoadScene(scene);
+		Engine.Frame();
+	}
+
+	/// <summary>Runs a host command, as typed at the prompt; fails the test on a command error.</summary>
+	protected string Run(string command)
+	{
+		string output = Commands.Execute(command);
+		Assert.False(output.StartsWith("error"), command + ": " + output);
+		return output;
+	}
+
+	protected void Frames(int n)
+	{
+		for (int i = 0; i < n; i++) Engine.Frame();
+	}
+
+	public void Dispose()
+	{
+		Engine.Reset();
+		File.Delete(prefsFile);
+	}
+}
