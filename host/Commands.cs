@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.Reflection;
 using System.Text;
 using UnityEngine;
 using Object = UnityEngine.Object;
@@ -25,7 +26,10 @@ public static class Commands
 					for (int i = 0; i < n && !Engine.quitRequested; i++) Engine.Frame();
 					return "scene " + Application.loadedLevelName + ", time " + Time.time.ToString("0.00", CultureInfo.InvariantCulture);
 				case "send":
-					Find(w[1]).SendMessage(w[2], w.Length > 3 ? string.Join(" ", w, 3, w.Length - 3) : null, SendMessageOptions.RequireReceiver);
+					GameObject target = Find(w[1]);
+					if (!Array.Exists(target.GetComponents<MonoBehaviour>(), m => HasMethod(m.GetType(), w[2])))
+						return "error: no script on " + w[1] + " has " + w[2];
+					target.SendMessage(w[2], w.Length > 3 ? string.Join(" ", w, 3, w.Length - 3) : null, SendMessageOptions.RequireReceiver);
 					return "sent " + w[2] + " to " + w[1];
 				case "key":
 					Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), w[1], true));
@@ -69,6 +73,14 @@ public static class Commands
 		{
 			return "error: " + (e is IndexOutOfRangeException ? "missing argument" : e.Message);
 		}
+	}
+
+	static bool HasMethod(Type type, string name)
+	{
+		for (; type != typeof(MonoBehaviour); type = type.BaseType)
+			if (Array.Exists(type.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly), mi => mi.Name == name))
+				return true;
+		return false;
 	}
 
 	static float Num(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }

@@ -9,7 +9,15 @@ public static class Program
 	public static int Main(string[] args)
 	{
 		Scenes.Register();
-		Engine.LoadScene(args.Length > 0 ? args[0] : "Menu");
+		try
+		{
+			Engine.LoadScene(args.Length > 0 ? args[0] : "Menu");
+		}
+		catch (ArgumentException e)
+		{
+			Console.WriteLine("error: " + e.Message);
+			return 1;
+		}
 		Console.WriteLine("scene " + Application.loadedLevelName + "; type a command (frames N, send, show, objects, prefs, quit ...)");
 		string line;
 		while (!Engine.quitRequested && (line = Console.ReadLine()) != null)

@@ -366,7 +366,7 @@ public class MenuInicial : MonoBehaviour
 			else if(this.panelmanager.CurrentPanel.name == "TELA_MENU"){
 				this.panelmanager.BringIn("TELA_SAIR");
 			}
-			else if(this.panelmanager.CurrentPanel.name == "FaceBook"){
+			else if(this.panelmanager.CurrentPanel.name == "FACEBOOK"){
 				this.panelmanager.BringIn("TELA_MENU");
 			}
 

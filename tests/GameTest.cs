@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Reflection;
+using System.Reflection.Emit;
 using UnityEngine;
 using Xunit;
 
@@ -20,8 +21,18 @@ public abstract class GameTest : IDisposable
 		Environment.SetEnvironmentVariable("GAME_OFFLINE", null);
 		Engine.Reset();
 		foreach (Type t in typeof(MainScript).Assembly.GetTypes())
-			if (t.TypeInitializer != null && !t.IsGenericTypeDefinition) t.TypeInitializer.Invoke(null, null);
+			if (t.TypeInitializer != null && !t.IsGenericTypeDefinition) RunTypeInitializer(t);
 		Scenes.Register();
+	}
+
+	/// <summary>Runs the type's static initializer again (reflection's Invoke does not rerun one that has run).</summary>
+	protected static void RunTypeInitializer(Type t)
+	{
+		DynamicMethod rerun = new DynamicMethod("rerun", null, Type.EmptyTypes, t.Module, true);
+		ILGenerator il = rerun.GetILGenerator();
+		il.Emit(OpCodes.Call, t.TypeInitializer);
+		il.Emit(OpCodes.Ret);
+		rerun.Invoke(null, null);
 	}
 
 	/// <summary>Builds the scene as the host does, then runs one frame so its scripts have started.</summary>

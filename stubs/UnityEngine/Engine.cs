@@ -110,8 +110,13 @@ namespace UnityEngine
 		/// <summary>Runs one frame: Start, fixed steps, Update, invokes, coroutines, LateUpdate, then the end of the frame.</summary>
 		public static void Frame()
 		{
-			foreach (MonoBehaviour m in Running())
-				if (!m.started && m.Runs) { m.started = true; m.CallMessage("Start"); }
+			// Objects made by a Start start too before the fixed step, as the engine never steps a script before its Start.
+			for (bool more = true; more; )
+			{
+				more = false;
+				foreach (MonoBehaviour m in Running())
+					if (!m.started && m.Runs) { m.started = true; m.CallMessage("Start"); more = true; }
+			}
 			Time.frameCount++;
 			Time.deltaTime = frameTime * Time.timeScale;
 			Time.time += Time.deltaTime;

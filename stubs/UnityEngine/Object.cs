@@ -98,7 +98,7 @@ namespace UnityEngine
 					object value = f.GetValue(clone);
 					if (value is Object && map.ContainsKey((Object)value))
 						f.SetValue(clone, map[(Object)value]);
-					else if (value is Array && typeof(Object).IsAssignableFrom(value.GetType().GetElementType()))
+					else if (value is Array)
 					{
 						Array copy = (Array)((Array)value).Clone();
 						for (int i = 0; i < copy.Length; i++)
