@@ -19,7 +19,6 @@ public static partial class Placeholders
 			root.AddComponent<Rigidbody>().mass = 320;
 			root.AddComponent<AudioSource>();
 			Car car = root.AddComponent<Car>();
-			car.wayfolow = true;
 			car.osr = new AnimationCurve(new Keyframe(0, 1), new Keyframe(5, 1));
 			car.wayfolow = true;
 			car.peel = Scenes.Add<AudioSource>("peel", root);

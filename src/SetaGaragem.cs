@@ -258,6 +258,7 @@ public class SetaGaragem : MonoBehaviour {
 	private void menu(){
 		
 		PlayerPrefsX.SetIntArray("Equipamentos",MainScript.Equipamentos);
+		PlayerPrefs.SetInt("Nitro",MainScript.Equipamentos[7]);
 		PlayerPrefsX.SetBoolArray("Carenagem",MainScript.Carenagem);
 		PlayerPrefsX.SetBoolArray("Chassi",MainScript.Chassi);
 		PlayerPrefsX.SetBoolArray("Roda",MainScript.Roda);

@@ -224,7 +224,7 @@ public class TrackEditor : MonoBehaviour {
 					toggleBuildMode();
 					botaotest.SetActiveRecursively(true);
 					pistaFechada = true;
-					index = k;
+					index = k - 1;
 					break;
 				}
 				else {

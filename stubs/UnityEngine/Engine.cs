@@ -104,19 +104,16 @@ namespace UnityEngine
 		static void CallAll(List<MonoBehaviour> list, string message)
 		{
 			foreach (MonoBehaviour m in list)
-				if (m.Runs) m.CallMessage(message);
+				if (m.Runs && m.started) m.CallMessage(message);
 		}
 
 		/// <summary>Runs one frame: Start, fixed steps, Update, invokes, coroutines, LateUpdate, then the end of the frame.</summary>
 		public static void Frame()
 		{
-			// Objects made by a Start start too before the fixed step, as the engine never steps a script before its Start.
-			for (bool more = true; more; )
-			{
-				more = false;
-				foreach (MonoBehaviour m in Running())
-					if (!m.started && m.Runs) { m.started = true; m.CallMessage("Start"); more = true; }
-			}
+			// What the host did between two frames counts as done in the frame before: its destroys are due now.
+			DestroyDue();
+			foreach (MonoBehaviour m in Running())
+				if (!m.started && m.Runs) { m.started = true; m.CallMessage("Start"); }
 			Time.frameCount++;
 			Time.deltaTime = frameTime * Time.timeScale;
 			Time.time += Time.deltaTime;
@@ -129,10 +126,7 @@ namespace UnityEngine
 				Physics.Step(Time.fixedDeltaTime);
 				Time.deltaTime = dt;
 			}
-			List<MonoBehaviour> running = Running();
-			foreach (MonoBehaviour m in running)
-				if (!m.started && m.Runs) { m.started = true; m.CallMessage("Start"); }
-			CallAll(running, "Update");
+			CallAll(Running(), "Update");
 			foreach (MonoBehaviour m in Running()) RunInvokes(m);
 			foreach (MonoBehaviour m in Running())
 				foreach (Coroutine c in m.coroutines.ToArray())
@@ -185,14 +179,19 @@ namespace UnityEngine
 
 		static void EndOfFrame()
 		{
+			DestroyDue();
+			if (pendingLevel != null) LoadScene(pendingLevel);
+			Input.EndFrame();
+		}
+
+		static void DestroyDue()
+		{
 			foreach (KeyValuePair<Object, float> item in destroyQueue.ToArray())
 			{
 				if (item.Value > Time.time) continue;
 				destroyQueue.Remove(item);
 				Object.DestroyImmediate(item.Key);
 			}
-			if (pendingLevel != null) LoadScene(pendingLevel);
-			Input.EndFrame();
 		}
 	}
 }
