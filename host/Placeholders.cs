@@ -54,6 +54,7 @@ public static partial class Placeholders
 			ia.IdealLap = new int[100];
 			ia.Currentsector = new int[5];
 			ia.CurrentsectorAcell = new int[5];
+			ia.IdealSectorTimes = new float[20];
 			root.AddComponent<OficialTimer>();
 			cars[i] = Engine.Prefab(root);
 		}

@@ -17,6 +17,9 @@ public static partial class Scenes
 		names.AddRange(MainScript.cenasGameplay);
 		Engine.scenes = names;
 		Engine.sceneBuilder = Build;
+		// The game's time setting: its timers count scaled time over six (Instanciador's countdown, OficialTimer)
+		// and the logo divides it back out.
+		Time.timeScale = 6f;
 	}
 
 	static void Build(string name)

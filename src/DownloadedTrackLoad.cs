@@ -375,6 +375,8 @@ public class DownloadedTrackLoad : MonoBehaviour {
 	}
 	void Edit ()
 	{
+		// The editor takes a design under "<name>_track" in as a new track of the player's own.
+		PlayerPrefsX.SetIntArray(Titulo.Text + "_track", PlayerPrefsX.ConvertStringtoIntArray(Pistas[numerodapista].TrackDesign));
 		TrackEditor.Pistanome=Titulo.Text;
 		LoadingScript.LoadNextLevel("Editor");
 	}

@@ -75,7 +75,7 @@ public class OficialTimer : MonoBehaviour, IComparable{
 		OficialTimer otherTimer= (OficialTimer)obj;
 		if(finish)
 		{
-				if (otherTimer.TotalTime > TotalTime) return -1;
+				return otherTimer.finish ? TotalTime.CompareTo(otherTimer.TotalTime) : -1;
 		}else{
 			
 			if (otherTimer.Laps > Laps) return 1;

@@ -9,6 +9,7 @@ public class RequestListTrackParseJSON : ParseJSON
 		message.numPages = GetString(root, "numPages");
 		message.totalTracks = GetString(root, "totalTracks");
 		
+		int updates = 0;
 		foreach (JsonElement item in root.GetProperty("listTracks").EnumerateArray())
 		{
 			TrackInfo track = new TrackInfo();
@@ -24,18 +25,23 @@ public class RequestListTrackParseJSON : ParseJSON
 			track.trackWinner = GetString(item, "trackWinner");
 			message.listTracks.Add(track);
 			
-			KeepNewVersion(track);
+			if (KeepNewVersion(track))
+				updates++;
 		}
+		// The menu's button shows the updates the version check has just kept.
+		MenuInicial menu = (MenuInicial)Object.FindObjectOfType(typeof(MenuInicial));
+		if (menu != null && updates > 0)
+			menu.UpdateStateButton(true, updates);
 		return message;
 	}
 	
 	/// <summary>
 	/// A newer version of a downloaded track is kept under "trackInfo_<id>_tmp" until the menu applies it.
 	/// </summary>
-	private void KeepNewVersion(TrackInfo track)
+	private bool KeepNewVersion(TrackInfo track)
 	{
 		if (!PlayerPrefs.HasKey("trackInfo_" + track.idUserTrack))
-			return;
+			return false;
 		
 		CustomTrackInfo cti = new CustomTrackInfo(PlayerPrefsX.GetStringArray("trackInfo_" + track.idUserTrack));
 		if (int.Parse(track.trackVersion) > cti.TrackVersion)
@@ -52,6 +58,8 @@ public class RequestListTrackParseJSON : ParseJSON
 			cti.IsShared = true;
 			cti.IsClosed = true;
 			PlayerPrefsX.SetStringArray("trackInfo_" + track.idUserTrack + "_tmp", cti.ToStringArray());
+			return true;
 		}
+		return false;
 	}
 }

@@ -112,8 +112,15 @@ namespace UnityEngine
 		{
 			// What the host did between two frames counts as done in the frame before: its destroys are due now.
 			DestroyDue();
-			foreach (MonoBehaviour m in Running())
-				if (!m.started && m.Runs) { m.started = true; m.CallMessage("Start"); }
+			// Objects made by a Start start too, in the same frame, before the frame's destroys (the race cars find the
+			// track builder that destroys itself); they are stepped from the next frame on.
+			List<MonoBehaviour> present = Running();
+			for (bool more = true; more; )
+			{
+				more = false;
+				foreach (MonoBehaviour m in Running())
+					if (!m.started && m.Runs && !m.dying && !m.gameObject.dying) { m.started = true; m.CallMessage("Start"); more = true; }
+			}
 			Time.frameCount++;
 			Time.deltaTime = frameTime * Time.timeScale;
 			Time.time += Time.deltaTime;
@@ -122,16 +129,16 @@ namespace UnityEngine
 				Time.fixedTime += Time.fixedDeltaTime;
 				float dt = Time.deltaTime;
 				Time.deltaTime = Time.fixedDeltaTime;
-				CallAll(Running(), "FixedUpdate");
+				CallAll(present, "FixedUpdate");
 				Physics.Step(Time.fixedDeltaTime);
 				Time.deltaTime = dt;
 			}
-			CallAll(Running(), "Update");
+			CallAll(present, "Update");
 			foreach (MonoBehaviour m in Running()) RunInvokes(m);
 			foreach (MonoBehaviour m in Running())
 				foreach (Coroutine c in m.coroutines.ToArray())
 					if (!(c.waitFor is WaitForEndOfFrame)) Step(c);
-			CallAll(Running(), "LateUpdate");
+			CallAll(present, "LateUpdate");
 			foreach (MonoBehaviour m in Running())
 				foreach (Coroutine c in m.coroutines.ToArray())
 					if (c.waitFor is WaitForEndOfFrame) { c.waitFor = null; Step(c); }

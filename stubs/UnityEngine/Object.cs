@@ -12,6 +12,8 @@ namespace UnityEngine
 		int instanceId = nextId++;
 		string objectName = "";
 		internal bool destroyed;
+		// Destroy was called for the end of this frame: a script that has not started yet never starts.
+		internal bool dying;
 
 		public virtual string name { get { return objectName; } set { objectName = value; } }
 
@@ -40,6 +42,7 @@ namespace UnityEngine
 		public static void Destroy(Object obj, float t)
 		{
 			if (IsNull(obj)) return;
+			if (t <= 0f) obj.dying = true;
 			Engine.destroyQueue.Add(new KeyValuePair<Object, float>(obj, Time.time + t));
 		}
 

@@ -90,6 +90,8 @@ namespace UnityEngine
 
 		static void Set(string key, object value)
 		{
+			object old;
+			if (Values.TryGetValue(key, out old) && old.Equals(value)) return;
 			Values[key] = value;
 			Write();
 		}
