@@ -163,8 +163,9 @@ public class CommunityTests : GameTest, IDisposable
 		Assert.Equal("4", PlayerPrefs.GetString("trackInfo_UserRate_1"));
 		Assert.Empty(Engine.errors);
 		Run("send PistasPlayers run");
-		Frames(1);
+		Frames(60);
 		Assert.Equal("PistaPlayer", Application.loadedLevelName);
+		Assert.Empty(Engine.errors);
 	}
 
 	[Fact]
