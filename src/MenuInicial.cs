@@ -164,6 +164,7 @@ public class MenuInicial : MonoBehaviour
 			}
 			PlayerPrefsX.SetBoolArray ("Chassi", MainScript.Chassi);
 		}
+		if (PlayerPrefs.HasKey ("Motor")) MainScript.Motor = PlayerPrefsX.GetBoolArray ("Motor");
 
 		// verifica se o vetor de Pneus de Roda existe, se existir ele atualiza, se não colocar falso somente no primeiro carro.
 		if (PlayerPrefs.HasKey ("Roda")) {

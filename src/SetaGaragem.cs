@@ -261,6 +261,7 @@ public class SetaGaragem : MonoBehaviour {
 		PlayerPrefs.SetInt("Nitro",MainScript.Equipamentos[7]);
 		PlayerPrefsX.SetBoolArray("Carenagem",MainScript.Carenagem);
 		PlayerPrefsX.SetBoolArray("Chassi",MainScript.Chassi);
+		PlayerPrefsX.SetBoolArray("Motor",MainScript.Motor);
 		PlayerPrefsX.SetBoolArray("Roda",MainScript.Roda);
 		PlayerPrefsX.SetBoolArray("PneuF",MainScript.PneuF);
 		PlayerPrefsX.SetBoolArray("PneuR",MainScript.PneuR);

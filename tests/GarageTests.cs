@@ -9,7 +9,7 @@ public class GarageTests : GameTest
 	[Fact]
 	public void BoughtChassisIsOwnedAndEquippedOnTheNextStart()
 	{
-		PlayerPrefs.SetInt("grana", 5000);
+		PlayerPrefs.SetInt("grana", 8000);
 		Load("Menu");
 		Run("send MenuInicial Garage");
 		Frames(2);
@@ -23,7 +23,10 @@ public class GarageTests : GameTest
 		string screen = Show();
 		Assert.Contains("TELA_CHASSI/BUY: BOUGHT\n", screen);
 		Assert.Contains("TELA_CHASSI/EQUIP: EQUIPED\n", screen);
-		Assert.Contains("coinsPlayer/Coins: 2000\n", screen);
+		Assert.Contains("coinsPlayer/Coins: 5000\n", screen);
+		Run("send PanelManager BringIn TELA_MOTOR");
+		Run("panel motorpanel forward");
+		Run("send Garage BuyEngine");
 		Run("send PanelManager BringIn TELA_GARAGE");
 		Run("send Garage Refill");
 		Run("key Escape");
@@ -33,6 +36,7 @@ public class GarageTests : GameTest
 		MainScript.setGrana(0);
 		Frames(1);
 		Assert.True(MainScript.Chassi[1]);
+		Assert.True(MainScript.Motor[1]);
 		Assert.Equal(1, MainScript.Equipamentos[1]);
 		Assert.Equal(100, MainScript.Equipamentos[7]);
 		Assert.Equal(1000u, MainScript.getGrana());
