@@ -22,7 +22,6 @@ namespace UnityEngine
 		static Touch[] touchList = new Touch[0];
 		static Queue<Touch> comingTouches = new Queue<Touch>();
 		static bool mouseHeld, mouseDown, mouseUp;
-		static string typed = "";
 
 		public static Vector3 mousePosition;
 
@@ -34,9 +33,6 @@ namespace UnityEngine
 
 		/// <summary>Holds an axis at a value until it is set again.</summary>
 		public static void SetAxis(string name, float value) { axes[name] = value; }
-
-		/// <summary>Types text for the next frame.</summary>
-		public static void TypeText(string text) { typed = text; }
 
 		/// <summary>Moves the mouse and holds or releases its left button; a change reads as down or up for the next frame.</summary>
 		public static void SetMouse(Vector3 position, bool held)
@@ -90,7 +86,6 @@ namespace UnityEngine
 			keysDown.Clear();
 			buttonsDown.Clear();
 			mouseDown = mouseUp = false;
-			typed = "";
 			touchList = new UnityEngine.Touch[0];
 			NextTouch();
 		}
@@ -114,6 +109,7 @@ namespace UnityEngine
 		public static Touch[] touches { get { return (Touch[])touchList.Clone(); } }
 		public static Touch GetTouch(int index) { return touchList[index]; }
 
-		public static string inputString { get { return typed; } }
+		// Nothing is typed on the device's keyboard: the host sets text fields directly.
+		public static string inputString { get { return ""; } }
 	}
 }

@@ -1,7 +1,5 @@
 // Stand-in for the engine's rendering classes: renderers, materials, textures, cameras, lights and particles hold the values set on them.
 using System;
-using System.IO;
-using System.IO.Compression;
 
 namespace UnityEngine
 {
@@ -79,59 +77,8 @@ namespace UnityEngine
 					SetPixel(destX + x, destY + y, new Color(0f, 0f, 0f));
 		}
 
-		/// <summary>An 8-bit RGB PNG of the pixels (row 0 of the texture is the bottom row).</summary>
-		public byte[] EncodeToPNG()
-		{
-			MemoryStream raw = new MemoryStream();
-			for (int y = height - 1; y >= 0; y--)
-			{
-				raw.WriteByte(0);
-				for (int x = 0; x < width; x++)
-				{
-					Color c = pixels[y * width + x];
-					raw.WriteByte(ToByte(c.r));
-					raw.WriteByte(ToByte(c.g));
-					raw.WriteByte(ToByte(c.b));
-				}
-			}
-			MemoryStream packed = new MemoryStream();
-			using (ZLibStream z = new ZLibStream(packed, CompressionLevel.Optimal, true))
-				raw.WriteTo(z);
-			MemoryStream png = new MemoryStream();
-			png.Write(new byte[] { 137, 80, 78, 71, 13, 10, 26, 10 }, 0, 8);
-			byte[] header = new byte[13];
-			PutInt(header, 0, width);
-			PutInt(header, 4, height);
-			header[8] = 8;
-			header[9] = 2;
-			WriteChunk(png, "IHDR", header);
-			WriteChunk(png, "IDAT", packed.ToArray());
-			WriteChunk(png, "IEND", new byte[0]);
-			return png.ToArray();
-		}
-
-		static byte ToByte(float f) { return (byte)Math.Round(Math.Clamp(f, 0f, 1f) * 255f); }
-
-		static void PutInt(byte[] b, int at, int v)
-		{
-			b[at] = (byte)(v >> 24); b[at + 1] = (byte)(v >> 16); b[at + 2] = (byte)(v >> 8); b[at + 3] = (byte)v;
-		}
-
-		static void WriteChunk(Stream s, string type, byte[] data)
-		{
-			byte[] chunk = new byte[data.Length + 12];
-			PutInt(chunk, 0, data.Length);
-			for (int i = 0; i < 4; i++) chunk[4 + i] = (byte)type[i];
-			Array.Copy(data, 0, chunk, 8, data.Length);
-			uint crc = 0xFFFFFFFF;
-			for (int i = 4; i < data.Length + 8; i++)
-			{
-				crc ^= chunk[i];
-				for (int k = 0; k < 8; k++) crc = (crc & 1) != 0 ? (crc >> 1) ^ 0xEDB88320 : crc >> 1;
-			}
-			PutInt(chunk, data.Length + 8, (int)~crc);
-			s.Write(chunk, 0, chunk.Length);
-		}
+		/// <summary>There is no renderer, so no image to encode.</summary>
+		public byte[] EncodeToPNG() { return new byte[0]; }
 	}
 
 	public enum CameraClearFlags { Skybox = 1, SolidColor = 2, Depth = 3, Nothing = 4 }
