@@ -6,7 +6,8 @@ using UnityEngine;
 /// </summary>
 public static partial class Placeholders
 {
-	const float CurveRadius = 50f, StraightLength = 100f;
+	// Pieces larger than the 120 units at which the player's car takes its next waypoint (IACar).
+	public const float CurveRadius = 200f, StraightLength = 400f;
 	static readonly float[] lanes = { -6f, -2f, 2f, 6f };
 
 	/// <summary>The car prefabs, index = car model (MainScript.Equipamentos[0], IdCar - 1), 19 of them.</summary>

@@ -49,7 +49,7 @@ public class EditorTests : GameTest
 	}
 
 	[Fact]
-	public void CloseShowsOnlyWhenTheLastExitFacesTheStartWithin200()
+	public void CloseShowsOnlyWhenTheLastExitFacesTheStartNearIt()
 	{
 		Load("Editor");
 		Run("send TrackEditor ProximaDir");
@@ -59,13 +59,11 @@ public class EditorTests : GameTest
 		Assert.True(CloseShown());
 		Run("send TrackEditor ProximaReta");
 		Send("Avancar");
-		Assert.True(CloseShown());
-		Send("Avancar");
 		Assert.False(CloseShown());
 		Send("Voltar");
 		Assert.True(CloseShown());
 		Send("closeTrack");
-		Assert.Equal("3|3|3|3|0|10", Design());
+		Assert.Equal("3|3|3|3|10", Design());
 		Assert.Contains("text ModoTexto: VIEW MODE\n", Show());
 	}
 
@@ -104,7 +102,7 @@ public class EditorTests : GameTest
 		{
 			CustomTrackInfo info = new CustomTrackInfo();
 			info.TrackName = name;
-			info.TrackDesign = name == "Old" ? "0|1|1|1|1|10" : "2|2|2|2|10";
+			info.TrackDesign = name == "Old" ? "1|1|1|1|10" : "2|2|2|2|10";
 			info.IsClosed = true;
 			PlayerPrefsX.SetStringArray(name + "_trackInfo", info.ToStringArray());
 		}
@@ -121,12 +119,12 @@ public class EditorTests : GameTest
 		Run("select ListaPistas 1");
 		Send("Load");
 		Frames(1);
-		Assert.Equal("0|1|1|1|1|10", Design());
+		Assert.Equal("1|1|1|1|10", Design());
 		Assert.Contains("panels Paineis: EDITOR\n", Show());
 		Assert.Contains("BotoesPista/BotaoReabrir: REOPEN\n", Show());
 
 		Run("send TestaTrack StartTest");
-		Run("touch 400 300");
+		Run("touch 400 460");
 		Frames(30);
 		Car car = (Car)Object.FindObjectOfType(typeof(Car));
 		Assert.True(car.player && car.rigidbody.velocity.magnitude > 1f);
@@ -137,7 +135,7 @@ public class EditorTests : GameTest
 
 		Send("reopenTrack");
 		Frames(1);
-		Assert.Equal("0|1|1|1|1", Design());
+		Assert.Equal("1|1|1|1", Design());
 		Assert.Contains("text ModoTexto: BUILD MODE\n", Show());
 		Assert.True(CloseShown());
 		Assert.Empty(Engine.errors);

@@ -78,7 +78,7 @@ public static partial class Scenes
 	// The start/finish piece whose exit, the start line, is at the origin where the circuit starts and closes.
 	static GameObject StartLine(GameObject[] pecas)
 	{
-		GameObject largada = (GameObject)Object.Instantiate(pecas[10], new Vector3(0f, 0f, -100f), Quaternion.identity);
+		GameObject largada = (GameObject)Object.Instantiate(pecas[10], new Vector3(0f, 0f, -Placeholders.StraightLength), Quaternion.identity);
 		largada.name = "largada";
 		return largada;
 	}

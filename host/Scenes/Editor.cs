@@ -24,7 +24,7 @@ public static partial class Scenes
 		// The start line: a lane waypoint for each of the closing piece's, in the same order, that the first piece continues.
 		GameObject largada = Obj("largada");
 		editor.largada = largada.transform;
-		foreach (nextWay w in editor.pecas[10].GetComponentsInChildren<nextWay>(true)) Add<nextWay>(w.name, largada).transform.position = w.transform.position;
+		foreach (nextWay w in editor.pecas[10].GetComponentsInChildren<nextWay>(true)) Add<nextWay>(w.name, largada).transform.position = new Vector3(w.transform.position.x, 0f, 0f);
 		editor.wayprimeiro1 = Child(largada, "W1u");
 		editor.wayprimeiro2 = Child(largada, "W2u");
 		editor.wayprimeiro3 = Child(largada, "W3u");
