@@ -189,6 +189,7 @@ public class TrackEditor : MonoBehaviour {
 			index = 0;
 			CarregaPista = true;
 			manager.BringIn("EDITOR");
+			closeTrack();
 		}
 		
 	}

@@ -179,7 +179,7 @@ public class CommunityTests : GameTest, IDisposable
 		Assert.Contains("TRACKS/Titulo: Square\n", Show());
 		Assert.DoesNotContain("button Next:", Show());
 		Run("send DownloadedTrackLoad Edit");
-		Frames(2);
+		Frames(3);
 		Assert.Equal("Editor", Application.loadedLevelName);
 		CustomTrackInfo copy = Info("Square_trackInfo");
 		Assert.Equal(new object[] { -1, true, false, "0|1|3|7|8|5|1|10" }, new object[] { copy.TrackID, copy.IsPlayer, copy.IsShared, copy.TrackDesign });

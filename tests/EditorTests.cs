@@ -111,6 +111,7 @@ public class EditorTests : GameTest
 		Load("Editor");
 		Frames(1);
 		Assert.Equal("2|2|2|2|10", Design());
+		Assert.Contains("BotoesPista/BotaoReabrir: REOPEN\n", Show());
 
 		Run("send Paineis BringIn LOAD");
 		Send("paraLoad");
