@@ -13,7 +13,6 @@ public class CommunityTests : GameTest, IDisposable
 {
 	const string Design = "10|0|3|3|10";
 	readonly GameServer server = GameServer.Start(0);
-	readonly float timeout = ServerManager.TIMEOUT;
 	readonly List<ServerManager.SMStates> states = new List<ServerManager.SMStates>();
 	MessageJSON reply;
 
@@ -21,16 +20,12 @@ public class CommunityTests : GameTest, IDisposable
 	{
 		Map(server.Port);
 		ShareTrackManager.onChangedState += Record;
-		// GameTest's reset does not run the type initializers again, and these carry over from scene to scene.
-		PistasPlayers.DetailsPista = PistasPlayers.detailplayer = PistasPlayers.detailshared = false;
-		PistasPlayers.returnToPlayerTracks = PistasPlayers.returnToDownloadedTracks = false;
 	}
 
 	void IDisposable.Dispose()
 	{
 		ShareTrackManager.onChangedState -= Record;
 		server.Stop();
-		ServerManager.TIMEOUT = timeout;
 		Environment.SetEnvironmentVariable("GAME_HOST_MAP", null);
 		Dispose();
 	}
