@@ -63,14 +63,10 @@ namespace UnityEngine
 
 		static Type FindClass(string className)
 		{
-			string name = "AndroidPlugins." + className.Substring(className.LastIndexOf('.') + 1);
-			foreach (Assembly assembly in AppDomain.CurrentDomain.GetAssemblies())
-			{
-				Type type = assembly.GetType(name);
-				if (type != null)
-					return type;
-			}
-			throw new AndroidJavaException("java.lang.ClassNotFoundException: " + className);
+			Type type = Engine.FindType("AndroidPlugins." + className.Substring(className.LastIndexOf('.') + 1));
+			if (type == null)
+				throw new AndroidJavaException("java.lang.ClassNotFoundException: " + className);
+			return type;
 		}
 	}
 
