@@ -356,7 +356,7 @@ public class DownloadedTrackLoad : MonoBehaviour {
 		LoadingScript.LoadNextLevel("Menu");
 	}
 	void run(){
-		TrackEditor.Pistanome = Titulo.Text;
+		MainScript.playerTrackName = Titulo.Text;
 		TrackEdPlayer.pistavecRunServerTrack=PlayerPrefsX.ConvertStringtoIntArray(Pistas[numerodapista].TrackDesign);
 		TrackEdPlayer.trackInfoRunServerTrack = Pistas[numerodapista];
 		

@@ -222,9 +222,9 @@ public class HUDController : MonoBehaviour
 				}
 				PlayerPrefs.SetInt("grana", (int)MainScript.getGrana());
 				// verifica se e a primeira colocacao
+				TelaWin.PosicaoWin = last == 1;
 				if (last == 1) {
 					pos += "st Place";
-					TelaWin.PosicaoWin = true;
 
 					// aumenta o nivel de dificuldade parte1
 					if (MainScript.IALevel < 1.4f && onetime) {
@@ -407,6 +407,7 @@ public class HUDController : MonoBehaviour
 	{
 		Time.timeScale = mytimescale;
 		PlayerPrefs.SetInt("Nitro",MainScript.Equipamentos[7]);
+		MainScript.isPlayerTrack = false;
 		if (backToScene == null) {
 			LoadingScript.LoadNextLevel("Menu");
 		} else {

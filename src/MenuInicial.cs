@@ -164,7 +164,7 @@ public class MenuInicial : MonoBehaviour
 			}
 			PlayerPrefsX.SetBoolArray ("Chassi", MainScript.Chassi);
 		}
-		if (PlayerPrefs.HasKey ("Motor")) MainScript.Motor = PlayerPrefsX.GetBoolArray ("Motor");
+		MainScript.Motor = PlayerPrefs.HasKey ("Motor") ? PlayerPrefsX.GetBoolArray ("Motor") : new bool[MainScript.Motor.Length];
 
 		// verifica se o vetor de Pneus de Roda existe, se existir ele atualiza, se não colocar falso somente no primeiro carro.
 		if (PlayerPrefs.HasKey ("Roda")) {

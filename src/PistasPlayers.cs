@@ -322,7 +322,7 @@ public class PistasPlayers : MonoBehaviour
 			
 			if (currentTrackInfo != null)
 			{
-				TrackEditor.Pistanome = currentTrackInfo.TrackName;
+				MainScript.playerTrackName = currentTrackInfo.TrackName;
 				TrackEdPlayer.pistavecRunServerTrack = PlayerPrefsX.ConvertStringtoIntArray(currentTrackInfo.TrackDesign);
 				TrackEdPlayer.trackInfoRunServerTrack = currentTrackInfo;
 				

@@ -15,6 +15,7 @@ public class TelaWin : MonoBehaviour{
 	}
 	
 	private void goWin(){
+		HUDController.backToScene = null;
 		
 	
 		

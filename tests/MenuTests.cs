@@ -81,7 +81,9 @@ public class MenuTests : GameTest
 	[Fact]
 	public void ResetErasesEveryKeyAndTheReloadedMenuWritesTheDefaults()
 	{
+		PlayerPrefsX.SetBoolArray("Motor", new bool[] { true, true, true, false, false, false });
 		Load("Menu");
+		Assert.True(MainScript.Motor[2]);
 		Run("send FacebookLike OkBotao");
 		Run("send MenuInicial Digitalinput");
 		Assert.Contains("grana = 500\n", Run("prefs") + "\n");
@@ -92,6 +94,7 @@ public class MenuTests : GameTest
 		Assert.Contains("grana = 0\n", prefs);
 		Assert.Contains("ControleTipo = 1\n", prefs);
 		Assert.DoesNotContain("FacebookLike =", prefs);
+		Assert.DoesNotContain(true, MainScript.Motor);
 		Assert.Contains("panels PanelManager: TELA_MENU\n", Show());
 	}
 }
