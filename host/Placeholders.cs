@@ -103,18 +103,6 @@ public static partial class Placeholders
 		t.localRotation = Quaternion.Euler(0, turn * 90f * part, 0);
 	}
 
-	/// <summary>Registers the resources the scripts load by name (shadows, wheels).</summary>
-	public static void RegisterResources()
-	{
-		foreach (string name in new string[] { "Sombra", "Sombra_Indy", "Sombra_F1" })
-		{
-			GameObject shadow = new GameObject(name);
-			Scenes.Obj("sombra", shadow);
-			Resources.Register(name, Engine.Prefab(shadow));
-		}
-		for (int i = 1; i <= 7; i++) Resources.Register("roda" + i, Engine.Prefab(new GameObject("roda" + i)));
-	}
-
 	/// <summary>The official track designs, index = track index of MainScript.cenasGameplay, in TrackLoad's Pistas form.</summary>
 	public static string[] Designs()
 	{

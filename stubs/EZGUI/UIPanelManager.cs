@@ -3,9 +3,6 @@ using UnityEngine;
 
 public class UIPanelManager : MonoBehaviour
 {
-	// The panel shown first; when none is set, the first child.
-	public GameObject initialPanel;
-
 	private UIPanel current;
 
 	public UIPanel CurrentPanel
@@ -22,10 +19,9 @@ public class UIPanelManager : MonoBehaviour
 	{
 		if (current != null)
 			return;
+		// The first child is the panel shown first.
 		UIPanel[] panels = Panels();
-		if (initialPanel != null)
-			Show(initialPanel.GetComponent<UIPanel>());
-		else if (panels.Length > 0)
+		if (panels.Length > 0)
 			Show(panels[0]);
 	}
 

@@ -13,7 +13,6 @@ namespace UnityEngine
 		public static bool isEditor { get { return false; } }
 		public static string loadedLevelName { get; internal set; }
 		public static int loadedLevel { get { return Engine.scenes.IndexOf(loadedLevelName); } }
-		public static bool isLoadingLevel { get { return Engine.pendingLevel != null; } }
 
 		public static NetworkReachability internetReachability
 		{

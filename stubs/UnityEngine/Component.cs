@@ -95,7 +95,7 @@ namespace UnityEngine
 		internal bool awoken;
 		internal bool started;
 		internal List<Coroutine> coroutines = new List<Coroutine>();
-		internal List<KeyValuePair<string, float[]>> invokes = new List<KeyValuePair<string, float[]>>();
+		internal List<KeyValuePair<string, float>> invokes = new List<KeyValuePair<string, float>>();
 
 		internal override Component CloneComponent()
 		{
@@ -103,7 +103,7 @@ namespace UnityEngine
 			copy.awoken = false;
 			copy.started = false;
 			copy.coroutines = new List<Coroutine>();
-			copy.invokes = new List<KeyValuePair<string, float[]>>();
+			copy.invokes = new List<KeyValuePair<string, float>>();
 			return copy;
 		}
 
@@ -151,19 +151,8 @@ namespace UnityEngine
 
 		public void Invoke(string methodName, float time)
 		{
-			invokes.Add(new KeyValuePair<string, float[]>(methodName, new float[] { Time.time + time, -1f }));
+			invokes.Add(new KeyValuePair<string, float>(methodName, Time.time + time));
 		}
-
-		public void InvokeRepeating(string methodName, float time, float repeatRate)
-		{
-			invokes.Add(new KeyValuePair<string, float[]>(methodName, new float[] { Time.time + time, repeatRate }));
-		}
-
-		public void CancelInvoke() { invokes.Clear(); }
-
-		public void CancelInvoke(string methodName) { invokes.RemoveAll(i => i.Key == methodName); }
-
-		public bool IsInvoking(string methodName) { return invokes.Exists(i => i.Key == methodName); }
 
 		public Coroutine StartCoroutine(IEnumerator routine)
 		{
@@ -181,12 +170,6 @@ namespace UnityEngine
 		{
 			MethodInfo mi = FindMethod(methodName);
 			return StartCoroutine((IEnumerator)mi.Invoke(this, mi.GetParameters().Length == 1 ? new object[] { value } : null));
-		}
-
-		public void StopAllCoroutines()
-		{
-			foreach (Coroutine c in coroutines) c.done = true;
-			coroutines.Clear();
 		}
 
 		public static void print(object message) { Debug.Log(message); }

@@ -147,11 +147,10 @@ namespace UnityEngine
 
 		static void RunInvokes(MonoBehaviour m)
 		{
-			foreach (KeyValuePair<string, float[]> call in m.invokes.ToArray())
+			foreach (KeyValuePair<string, float> call in m.invokes.ToArray())
 			{
-				if (call.Value[0] > Time.time || !m.Runs) continue;
-				if (call.Value[1] < 0f) m.invokes.Remove(call);
-				else call.Value[0] += Math.Max(call.Value[1], 0.0001f);
+				if (call.Value > Time.time || !m.Runs) continue;
+				m.invokes.Remove(call);
 				m.CallMessage(call.Key);
 			}
 		}

@@ -28,8 +28,6 @@ namespace UnityEngine
 		public GameObject gameObject { get { return this; } }
 		public Transform transform { get { return ownTransform; } }
 
-		public bool activeSelf { get { return activeFlag; } }
-
 		public bool active
 		{
 			get { return activeFlag && !destroyed; }
@@ -46,8 +44,6 @@ namespace UnityEngine
 				}
 			}
 		}
-
-		public void SetActive(bool value) { active = value; }
 
 		public void SetActiveRecursively(bool state)
 		{
@@ -228,12 +224,6 @@ namespace UnityEngine
 				if (i < 0 && (!name.StartsWith("/") || t.parent == null)) return go;
 			}
 			return null;
-		}
-
-		public static GameObject FindWithTag(string tag)
-		{
-			GameObject[] all = FindGameObjectsWithTag(tag);
-			return all.Length > 0 ? all[0] : null;
 		}
 
 		public static GameObject[] FindGameObjectsWithTag(string tag)
