@@ -64,14 +64,6 @@ public class CommunityTests : GameTest, IDisposable
 		return track;
 	}
 
-	// A circuit downloaded earlier, as PistasPlayers.Downloaded keeps it.
-	void Downloaded(int id, string name, int version, string design = Design)
-	{
-		CustomTrackInfo info = new CustomTrackInfo { TrackID = id, TrackName = name, TrackDesign = design, TrackVersion = version, IsShared = true, IsClosed = true };
-		PlayerPrefsX.SetStringArray("trackInfo_" + id, info.ToStringArray());
-		PlayerPrefsX.SetStringArray("pistaNomes_downloaded", PlayerPrefsX.GetStringArray("pistaNomes_downloaded", "", 0).Concat(new[] { id.ToString() }).ToArray());
-	}
-
 	static CustomTrackInfo Info(string key) { return new CustomTrackInfo(PlayerPrefsX.GetStringArray(key)); }
 
 	static PistasPlayers Browser() { return (PistasPlayers)UnityEngine.Object.FindObjectOfType(typeof(PistasPlayers)); }
@@ -166,7 +158,7 @@ public class CommunityTests : GameTest, IDisposable
 	[Fact]
 	public void DownloadedCircuitsPageAndEditOpensACopy()
 	{
-		Downloaded(1, "Loop", 1);
+		Downloaded(1, "Loop", 1, Design);
 		Downloaded(2, "Square", 1, "0|1|3|7|8|5|1|10");
 		Load("TrackselectionDownloaded");
 		Assert.Contains("TRACKS/Titulo: Loop\n", Show());
@@ -185,7 +177,7 @@ public class CommunityTests : GameTest, IDisposable
 	public void TheMenuCountsTheNewerVersionsAndAppliesThem()
 	{
 		GameServer.Track track = Shared("Loop", Design);
-		Downloaded(1, "Loop", 1);
+		Downloaded(1, "Loop", 1, Design);
 		track.Version = 2;
 		track.Content = "10|0|3|3|3|10";
 		Load("Menu");
@@ -234,8 +226,8 @@ public class CommunityTests : GameTest, IDisposable
 	{
 		Shared("Old", "10|0|3|3|3|10").Version = 3;
 		Shared("Current", Design).Version = 2;
-		Downloaded(1, "Old", 1);
-		Downloaded(2, "Current", 2);
+		Downloaded(1, "Old", 1, Design);
+		Downloaded(2, "Current", 2, Design);
 		ShareTrackManager manager = Scenes.Add<ShareTrackManager>("ShareTrackManager");
 		manager.RequestCheckTrackVersions(new[] { "1-1", "2-2" }, MainScript.PLATFORM, MainScript.VERSION);
 		Until(() => states.Last() != ServerManager.SMStates.REQUEST);

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Reflection.Emit;
 using UnityEngine;
@@ -53,6 +54,26 @@ public abstract class GameTest : IDisposable
 	protected void Frames(int n)
 	{
 		for (int i = 0; i < n; i++) Engine.Frame();
+	}
+
+	/// <summary>Saves a design as the editor's GravaPistaF does.</summary>
+	protected static void Save(string name, string design, bool closed)
+	{
+		CustomTrackInfo info = new CustomTrackInfo();
+		info.TrackName = name;
+		info.TrackDesign = design;
+		info.IsClosed = closed;
+		info.IsPlayer = true;
+		PlayerPrefsX.SetStringArray(name + "_trackInfo", info.ToStringArray());
+		PlayerPrefsX.SetStringArray("pistaNomes", PlayerPrefsX.GetStringArray("pistaNomes", "", 0).Concat(new[] { name }).ToArray());
+	}
+
+	/// <summary>A circuit downloaded earlier, as PistasPlayers.Downloaded keeps it.</summary>
+	protected static void Downloaded(int id, string name, int version, string design)
+	{
+		CustomTrackInfo info = new CustomTrackInfo { TrackID = id, TrackName = name, TrackDesign = design, TrackVersion = version, IsShared = true, IsClosed = true };
+		PlayerPrefsX.SetStringArray("trackInfo_" + id, info.ToStringArray());
+		PlayerPrefsX.SetStringArray("pistaNomes_downloaded", PlayerPrefsX.GetStringArray("pistaNomes_downloaded", "", 0).Concat(new[] { id.ToString() }).ToArray());
 	}
 
 	public void Dispose()

@@ -9,18 +9,6 @@ public class PlayerTracksTests : GameTest
 
 	string Show() { return Run("show").Replace("\r", ""); }
 
-	// Saves a design as the editor's GravaPistaF does.
-	void Save(string name, string design, bool closed)
-	{
-		CustomTrackInfo info = new CustomTrackInfo();
-		info.TrackName = name;
-		info.TrackDesign = design;
-		info.IsClosed = closed;
-		info.IsPlayer = true;
-		PlayerPrefsX.SetStringArray(name + "_trackInfo", info.ToStringArray());
-		PlayerPrefsX.SetStringArray("pistaNomes", PlayerPrefsX.GetStringArray("pistaNomes", "", 0).Concat(new[] { name }).ToArray());
-	}
-
 	string[] Listed()
 	{
 		return ((TrackLoadPlayer)Object.FindObjectOfType(typeof(TrackLoadPlayer))).PistasListInfo.Select(t => t.TrackName).ToArray();
