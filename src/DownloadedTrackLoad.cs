@@ -158,9 +158,11 @@ public class DownloadedTrackLoad : MonoBehaviour {
 				pecascolocadas[i].name=pecascolocadas[i].name+i.ToString();
 				
 				// Piece 10 has its "joint2" detached to the scene root at the origin; MataPistaF
-				// destroys it through child.
+				// destroys it through child. A joint of an earlier 10 lies at the same pose and is
+				// destroyed first.
 				if(pistavec[i]==10)
 				{
+					if(child){DestroyImmediate(child.gameObject);}
 					child = pecascolocadas[i].transform.FindChild("joint2").transform;
 					child.transform.parent = null;
 					child.position = Vector3.zero;
@@ -184,15 +186,15 @@ public class DownloadedTrackLoad : MonoBehaviour {
 				{
 					zMin=pecascolocadas[i].transform.position.z;
 				}
-				positione = pecascolocadas[i].transform.Find("locator1").transform.position;
 				if (pecascolocadas[i].transform.Find("locator1") != null ) { 
+				positione = pecascolocadas[i].transform.Find("locator1").transform.position;
 				angulo = pecascolocadas[i].transform.Find("locator1").transform.rotation.eulerAngles;
 				rotatione = Quaternion.Euler(angulo);
 				}
 				transform.position=positione;
 				transform.rotation=rotatione;
+				pecascolocadas[i].transform.parent = Paidetodos.transform;
 			}
-			pecascolocadas[i].transform.parent = Paidetodos.transform;
 			
 		}
 			
@@ -232,15 +234,16 @@ public class DownloadedTrackLoad : MonoBehaviour {
 	void GravaPistaF()
 	{
 		GravaPista = false;
-		// The key is the first track's name, whichever track is shown.
-		PlayerPrefsX.SetIntArray(Pistas[0].TrackName,pistavec);
+		// The key is the shown track's name.
+		PlayerPrefsX.SetIntArray(Pistas[numerodapista].TrackName,pistavec);
 	}
 	void CarregaPistaF ()
 	{
 		CarregaPista = false;
-		if (PlayerPrefs.HasKey(Pistas[0].TrackName))
+		if (PlayerPrefs.HasKey(Pistas[numerodapista].TrackName))
 		{
-			pistavec = PlayerPrefsX.GetIntArray(Pistas[0].TrackName);
+			pistavec = PlayerPrefsX.GetIntArray(Pistas[numerodapista].TrackName);
+			Pistas[numerodapista].TrackDesign = HTRUtils.IntArrayToString(pistavec);
 		}
 	}
 	/// <summary>

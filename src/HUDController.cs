@@ -80,7 +80,7 @@ public class HUDController : MonoBehaviour
 
 	public void StartBannerAdMob()
 	{	
-		if(Application.loadedLevelName == "Editor") return;
+		if(Application.loadedLevelName == "Editor" || Application.platform != RuntimePlatform.Android) return;
 		AndroidJavaClass activityClass = 
 			new AndroidJavaClass("com.galbelor.rcchampions.RCActivity");
 		AndroidJavaObject activity = 
@@ -90,7 +90,7 @@ public class HUDController : MonoBehaviour
 	
 	public void CriaSolicitacaoDeAnuncio()
 	{	
-		if(Application.loadedLevelName == "Editor") return;
+		if(Application.loadedLevelName == "Editor" || Application.platform != RuntimePlatform.Android) return;
 		AndroidJavaClass activityClass = 
 			new AndroidJavaClass("com.galbelor.rcchampions.RCActivity");
 		AndroidJavaObject activity = 

@@ -629,8 +629,9 @@ public class PistasPlayers : MonoBehaviour
 	
 	private void FillPanelDetails(int idx)
 	{
-		// Slots beyond the tracks received are ignored, so empty panels do nothing when pressed.
-		if (idx < pistasAvailable)
+		// Slots beyond the page's rows or the tracks received are ignored, so empty panels do
+		// nothing when pressed.
+		if (idx < pistasPorPag && idx < pistasAvailable)
 		{
 			currentpista = idx;
 			

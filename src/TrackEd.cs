@@ -75,7 +75,11 @@ public class TrackEd : MonoBehaviour {
 			pecascolocadas[i].name=pecascolocadas[i].name+i.ToString();
 			if(pistavec[i]==10){
 				// Piece 10 has its joint2 detached to the scene root at the origin; MataPistaF
-				// destroys it separately because it is no longer under the piece.
+				// destroys it separately because it is no longer under the piece. A joint of an
+				// earlier 10 in the list lies at the same pose and is destroyed first.
+				if(child){
+					DestroyImmediate(child.gameObject);
+				}
 				child=pecascolocadas[i].transform.FindChild("joint2").transform;
 				child.transform.parent=null;
 				child.position=Vector3.zero;
@@ -93,6 +97,9 @@ public class TrackEd : MonoBehaviour {
 			if(GameObject.Find("/"+pecascolocadas[i].name+"/W1p")){
 				wayatual1=(GameObject)GameObject.Find("/"+pecascolocadas[i].name+"/W1p");
 				wp1.Proximo=wayatual1;
+				if(i==(pistavec.Length-1)){
+					((nextWay)wayatual1.GetComponent ("nextWay")).Proximo=wayprimeiro1;
+				}
 				}else{
 					wayatual1=(GameObject)GameObject.Find("/"+pecascolocadas[i].name+"/W1u");
 		    		wp1.Proximo=wayatual1;
@@ -110,6 +117,9 @@ public class TrackEd : MonoBehaviour {
 			if(GameObject.Find("/"+pecascolocadas[i].name+"/W2p")){
 			wayatual2=(GameObject)GameObject.Find("/"+pecascolocadas[i].name+"/W2p");
 			wp2.Proximo=wayatual2;
+			if(i==(pistavec.Length-1)){
+				((nextWay)wayatual2.GetComponent ("nextWay")).Proximo=wayprimeiro2;
+			}
 			}else{
 					wayatual2=(GameObject)GameObject.Find("/"+pecascolocadas[i].name+"/W2u");
 		    		wp2.Proximo=wayatual2;
@@ -124,6 +134,9 @@ public class TrackEd : MonoBehaviour {
 			if(GameObject.Find("/"+pecascolocadas[i].name+"/W3p")){
 			wayatual3=(GameObject)GameObject.Find("/"+pecascolocadas[i].name+"/W3p");
 			wp3.Proximo=wayatual3;
+			if(i==(pistavec.Length-1)){
+				((nextWay)wayatual3.GetComponent ("nextWay")).Proximo=wayprimeiro3;
+			}
 			}else{
 			wayatual3=(GameObject)GameObject.Find("/"+pecascolocadas[i].name+"/W3u");
 			wp3.Proximo=wayatual3;
@@ -141,6 +154,9 @@ public class TrackEd : MonoBehaviour {
 			if(GameObject.Find("/"+pecascolocadas[i].name+"/W4p")){
 			wayatual4=(GameObject)GameObject.Find("/"+pecascolocadas[i].name+"/W4p");
 			wp4.Proximo=wayatual4;
+			if(i==(pistavec.Length-1)){
+				((nextWay)wayatual4.GetComponent ("nextWay")).Proximo=wayprimeiro4;
+			}
 			}else{
 			wayatual4=(GameObject)GameObject.Find("/"+pecascolocadas[i].name+"/W4u");
 			wp4.Proximo=wayatual4;
@@ -166,6 +182,7 @@ public class TrackEd : MonoBehaviour {
 		}
 		if(Paidetodos){
 			for(int i=0;i<pistavec.Length;i++){
+				if(pecas[pistavec[i]])
 				pecascolocadas[i].transform.parent=Paidetodos.transform;
 			}
 			

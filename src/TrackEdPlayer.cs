@@ -79,9 +79,9 @@ public class TrackEdPlayer : MonoBehaviour {
 			}
 		}
 
-		// trackInfo is set only on the branches above; if none matched it stays null and this line
-		// throws.
-		pistavec = PlayerPrefsX.ConvertStringtoIntArray(trackInfo.TrackDesign);
+		// trackInfo is set only on the branches above; if none matched the scene's own pistavec is
+		// built.
+		if(trackInfo != null) pistavec = PlayerPrefsX.ConvertStringtoIntArray(trackInfo.TrackDesign);
 		GeraPistaM();
 		MainScript.isPlayerTrack = true;
 		if(!Application.isEditor){
@@ -138,6 +138,9 @@ public class TrackEdPlayer : MonoBehaviour {
 			if(GameObject.Find("/"+pecascolocadas[i].name+"/W1p")){
 				wayatual1=(GameObject)GameObject.Find("/"+pecascolocadas[i].name+"/W1p");
 				wp1.Proximo=wayatual1;
+				if(i==(pistavec.Length-1)){
+					((nextWay)wayatual1.GetComponent ("nextWay")).Proximo=wayprimeiro1;
+				}
 				}else{
 					wayatual1=(GameObject)GameObject.Find("/"+pecascolocadas[i].name+"/W1u");
 		    		wp1.Proximo=wayatual1;
@@ -156,6 +159,9 @@ public class TrackEdPlayer : MonoBehaviour {
 			if(GameObject.Find("/"+pecascolocadas[i].name+"/W2p")){
 			wayatual2=(GameObject)GameObject.Find("/"+pecascolocadas[i].name+"/W2p");
 			wp2.Proximo=wayatual2;
+			if(i==(pistavec.Length-1)){
+				((nextWay)wayatual2.GetComponent ("nextWay")).Proximo=wayprimeiro2;
+			}
 			}else{
 					wayatual2=(GameObject)GameObject.Find("/"+pecascolocadas[i].name+"/W2u");
 		    		wp2.Proximo=wayatual2;
@@ -170,6 +176,9 @@ public class TrackEdPlayer : MonoBehaviour {
 			if(GameObject.Find("/"+pecascolocadas[i].name+"/W3p")){
 			wayatual3=(GameObject)GameObject.Find("/"+pecascolocadas[i].name+"/W3p");
 			wp3.Proximo=wayatual3;
+			if(i==(pistavec.Length-1)){
+				((nextWay)wayatual3.GetComponent ("nextWay")).Proximo=wayprimeiro3;
+			}
 			}else{
 			wayatual3=(GameObject)GameObject.Find("/"+pecascolocadas[i].name+"/W3u");
 			wp3.Proximo=wayatual3;
@@ -187,6 +196,9 @@ public class TrackEdPlayer : MonoBehaviour {
 			if(GameObject.Find("/"+pecascolocadas[i].name+"/W4p")){
 			wayatual4=(GameObject)GameObject.Find("/"+pecascolocadas[i].name+"/W4p");
 			wp4.Proximo=wayatual4;
+			if(i==(pistavec.Length-1)){
+				((nextWay)wayatual4.GetComponent ("nextWay")).Proximo=wayprimeiro4;
+			}
 			}else{
 			wayatual4=(GameObject)GameObject.Find("/"+pecascolocadas[i].name+"/W4u");
 			wp4.Proximo=wayatual4;

@@ -1031,7 +1031,7 @@ public class TrackEditor : MonoBehaviour {
 		
 		index--;
 		
-		if (index < 0) {
+		if (index < 0 && estado == 1) {
 			index = 0;
 		}
 		
@@ -1107,6 +1107,7 @@ public class TrackEditor : MonoBehaviour {
 		if (estado == 1) {
 			pistavec[index] = proximapeca;
 			GeraPista = true;
+			trocaMaterial = true;
 			
 		}
 		else {
@@ -1137,6 +1138,7 @@ public class TrackEditor : MonoBehaviour {
 		if (estado == 1) {
 			pistavec[index] = proximapeca;
 			GeraPista = true;
+			trocaMaterial = true;
 			
 		}
 		else {
@@ -1389,7 +1391,7 @@ public class TrackEditor : MonoBehaviour {
 				foreach (Renderer r in list) {
 					// Highlight: renderers with pista_RC materials get new copies of om1 or om2,
 					// and changematback puts copies of m1 or m2 back.
-					if (r.material.name.Contains("pista_RC")) {
+					if (r.material.name.Contains("pista_RC") && !r.material.name.Contains("pista_RC_adicional")) {
 						r.material = new Material(om1);
 					}
 					if (r.material.name.Contains("pista_RC_adicional")) {
@@ -1412,7 +1414,7 @@ public class TrackEditor : MonoBehaviour {
 			Renderer[] list = m.GetComponentsInChildren<Renderer>();
 			if (list != null) {
 				foreach (Renderer r in list) {
-					if (r.material.name.Contains("pista_RC")) {
+					if (r.material.name.Contains("pista_RC") && !r.material.name.Contains("pista_RC_adicional")) {
 						r.material = new Material(m1);
 					}
 					if (r.material.name.Contains("pista_RC_adicional")) {

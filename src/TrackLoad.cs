@@ -136,8 +136,7 @@ using UnityEngine;
 		//Instancia as pecas pelo indice do prefab
 		for (int i=0; i<pistavec.Length; i++){
 			
-			// A null slot in pecas is skipped for spawning, but pecascolocadas[i] is still
-			// reparented below, so that slot must hold an object from an earlier build.
+			// A null slot in pecas is skipped: nothing is spawned or reparented for it.
 			if(pecas[pistavec[i]]){
 			pecascolocadas[i] = (GameObject)Instantiate(pecas[pistavec[i]], positione , rotatione);
 			
@@ -157,15 +156,15 @@ using UnityEngine;
 				if(pecascolocadas[i].transform.position.z > moz)moz=pecascolocadas[i].transform.position.z;
 				if(pecascolocadas[i].transform.position.z < miz)miz=pecascolocadas[i].transform.position.z;
 				
-				positione = pecascolocadas[i].transform.Find("locator1").transform.position;
 				if(pecascolocadas[i].transform.Find("locator1") != null ){
+					positione = pecascolocadas[i].transform.Find("locator1").transform.position;
 					angulo = pecascolocadas[i].transform.Find("locator1").transform.rotation.eulerAngles;
 					rotatione = Quaternion.Euler(angulo);
 				}
 				transform.position = positione;
 				transform.rotation = rotatione;
+				pecascolocadas[i].transform.parent = Paidetodos.transform;
 			}
-		pecascolocadas[i].transform.parent = Paidetodos.transform;
 		}
 		// centro sits at the middle of the x/z bounds so the rotation in Update spins the preview
 		// around the track.
@@ -222,6 +221,7 @@ using UnityEngine;
 			
 			if( PlayerPrefs.HasKey(Pistanome)){
 				pistavec = PlayerPrefsX.GetIntArray(Pistanome);
+				Pistas[numerodapista] = HTRUtils.IntArrayToString(pistavec);
 			}
 		}
 	

@@ -245,6 +245,7 @@ public class TrackLoadPlayer : MonoBehaviour {
 				//caso seja a peca de largada faz a rotacao
 				if(pistavec[i]==10)
 				{
+					if(child){ DestroyImmediate(child.gameObject);	}
 					child = pecascolocadas[i].transform.FindChild("joint2").transform;
 					child.transform.parent = null;
 					child.position = Vector3.zero;
@@ -257,17 +258,16 @@ public class TrackLoadPlayer : MonoBehaviour {
 				if(pecascolocadas[i].transform.position.z > moz)moz=pecascolocadas[i].transform.position.z;
 				if(pecascolocadas[i].transform.position.z < miz)miz=pecascolocadas[i].transform.position.z;
 				
-				positione = pecascolocadas[i].transform.Find("locator1").transform.position;
-
                 if (pecascolocadas[i].transform.Find("locator1") != null)
                 {
+					positione = pecascolocadas[i].transform.Find("locator1").transform.position;
 					angulo = pecascolocadas[i].transform.Find("locator1").transform.rotation.eulerAngles;
 					rotatione = Quaternion.Euler(angulo);
 				}
 				transform.position = positione;
 				transform.rotation = rotatione;
+				pecascolocadas[i].transform.parent = Paidetodos.transform;
 			}
-		pecascolocadas[i].transform.parent = Paidetodos.transform;
 		}
 		centro.position = new Vector3((mox+mix)/2,0,(moz+miz)/2 );
 
@@ -513,6 +513,7 @@ public class TrackLoadPlayer : MonoBehaviour {
         }
         if (state == ServerManager.SMStates.TRANSACTION_FINISHED_FAILED || state == ServerManager.SMStates.TRANSACTION_FINISHED_TIMEOUT)
         {
+            shareTrackContest = SMShareTrackContest.NONE;
             panelManager.BringIn("SHARE_TRACK_ERROR");
         }
         // Refreshes the shared marker on every state, including failures.

@@ -119,6 +119,7 @@ public class CommunityTests : GameTest, IDisposable
 		Run("send PistasPlayers Prev");
 		UntilPanel("PistasMenu");
 		Assert.Contains("Pista0/Nome: Track 5\n", Show());
+		Run("send PistasPlayers panel4");
 		Run("send PistasPlayers panel1");
 		Assert.Contains("PistaPanel/NomePista: Track 4\n", Show());
 		Assert.Contains("button Download: DOWNLOAD\n", Show());
@@ -165,12 +166,32 @@ public class CommunityTests : GameTest, IDisposable
 		Run("send DownloadedTrackLoad next");
 		Assert.Contains("TRACKS/Titulo: Square\n", Show());
 		Assert.DoesNotContain("button Next:", Show());
+		// Loop's two start pieces left one joint at the origin, and the rebuild took it away.
+		Assert.Single(UnityEngine.Object.FindObjectsOfType(typeof(Transform)), t => ((Transform)t).name == "joint2" && ((Transform)t).parent == null);
 		Run("send DownloadedTrackLoad Edit");
 		Frames(3);
 		Assert.Equal("Editor", Application.loadedLevelName);
 		CustomTrackInfo copy = Info("Square_trackInfo");
 		Assert.Equal(new object[] { -1, true, false, "0|1|3|7|8|5|1|10" }, new object[] { copy.TrackID, copy.IsPlayer, copy.IsShared, copy.TrackDesign });
 		Assert.Empty(Engine.errors);
+	}
+
+	[Fact]
+	public void SaveAndLoadKeepToTheShownCircuit()
+	{
+		Downloaded(1, "Loop", 1, Design);
+		Downloaded(2, "Square", 1, "0|1|3|7|8|5|1|10");
+		Load("TrackselectionDownloaded");
+		Run("send DownloadedTrackLoad next");
+		Frames(1);
+		DownloadedTrackLoad load = (DownloadedTrackLoad)UnityEngine.Object.FindObjectOfType(typeof(DownloadedTrackLoad));
+		load.GravaPista = true;
+		Frames(1);
+		Assert.Equal(new object[] { false, "0|1|3|7|8|5|1|10" }, new object[] { PlayerPrefs.HasKey("Loop"), string.Join("|", PlayerPrefsX.GetIntArray("Square")) });
+		PlayerPrefsX.SetIntArray("Square", 0, 1, 3, 10);
+		load.CarregaPista = true;
+		Frames(1);
+		Assert.Equal(new[] { 0, 1, 3, 10 }, load.pistavec);
 	}
 
 	[Fact]

@@ -68,6 +68,17 @@ public class EditorTests : GameTest
 	}
 
 	[Fact]
+	public void BackFromTheOnlyPieceLeavesTheNextAtTheStart()
+	{
+		Load("Editor");
+		Run("send TrackEditor ProximaReta");
+		Send("Avancar");
+		Send("Voltar");
+		Send("Avancar");
+		Assert.Equal("0", Design());
+	}
+
+	[Fact]
 	public void ExistingNameAsksBeforeOverwriteAndAnEmptyNameSavesNothing()
 	{
 		Load("Editor");

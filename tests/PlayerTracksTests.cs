@@ -36,6 +36,14 @@ public class PlayerTracksTests : GameTest
 	}
 
 	[Fact]
+	public void ARaceWithNoTrackChosenStartsWithoutError()
+	{
+		Load("PistaPlayer");
+		Frames(2);
+		Assert.Empty(Engine.errors);
+	}
+
+	[Fact]
 	public void OnlyClosedTracksAreListedNewestFirst()
 	{
 		Save("Open", "0|3", false);
