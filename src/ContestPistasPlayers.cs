@@ -58,10 +58,11 @@ public class ContestPistasPlayers : MonoBehaviour
     public static bool returnToPlayerTracks = false;
     public static bool returnToDownloadedTracks = false;
     /// <summary>
-    /// Static buffer of 11 entries shared by all instances. Its length is also the track count
-    /// requested from the server, so a reply with more tracks than this would index past its end.
+    /// Static buffer of 12 entries, three screens of four, shared by all instances. Its length is also
+    /// the page size requested from the server, so a reply with more tracks than this would index past
+    /// its end.
     /// </summary>
-    private static CustomTrackInfo[] trackinfo = new CustomTrackInfo[11];
+    private static CustomTrackInfo[] trackinfo = new CustomTrackInfo[12];
     int indexWinner = -1;
     public static bool isShowWinner = false;
 
@@ -198,7 +199,7 @@ public class ContestPistasPlayers : MonoBehaviour
         qualifiersTxt.SetColor(Color.green);
         winnerTxt.SetColor(Color.white);
 
-        // Asks the server for up to trackinfo.Length tracks, starting at offset "0".
+        // Asks the server for the first page of up to trackinfo.Length tracks.
         shareTrackManager.RequestListTrackQualifiers(trackinfo.Length.ToString(), "0", MainScript.PLATFORM, MainScript.VERSION);
 
         RequestedWarn();
@@ -335,7 +336,15 @@ public class ContestPistasPlayers : MonoBehaviour
         // curPag is the index of the first track on the page, not a page number. It steps by
         // pistasPorPag, for example 0, 4, 8.
         curPag += pistasPorPag;
-        FillPistasMenu();
+        // Past the loaded page the next one is requested; its reply fills the list.
+        if (curPag % trackinfo.Length == 0)
+        {
+            pagcontrol += 1;
+            shareTrackManager.RequestListTrackQualifiers(trackinfo.Length.ToString(), pagcontrol.ToString(), MainScript.PLATFORM, MainScript.VERSION);
+            RequestedWarn();
+        }
+        else
+            FillPistasMenu();
     }
     void Prev()
     {
@@ -343,27 +352,34 @@ public class ContestPistasPlayers : MonoBehaviour
         prevPag = curPag;
 
         curPag -= pistasPorPag;
-        FillPistasMenu();
+        if (curPag % trackinfo.Length == trackinfo.Length - pistasPorPag)
+        {
+            pagcontrol -= 1;
+            shareTrackManager.RequestListTrackQualifiers(trackinfo.Length.ToString(), pagcontrol.ToString(), MainScript.PLATFORM, MainScript.VERSION);
+            RequestedWarn();
+        }
+        else
+            FillPistasMenu();
     }
 
     void panel0()
     {
-        FillPanelDetails(curPag);
+        FillPanelDetails(curPag % trackinfo.Length);
     }
 
     void panel1()
     {
-        FillPanelDetails(curPag + 1);
+        FillPanelDetails(curPag % trackinfo.Length + 1);
     }
 
     void panel2()
     {
-        FillPanelDetails(curPag + 2);
+        FillPanelDetails(curPag % trackinfo.Length + 2);
     }
 
     void panel3()
     {
-        FillPanelDetails(curPag + 3);
+        FillPanelDetails(curPag % trackinfo.Length + 3);
     }
 
     /// <summary>
@@ -371,12 +387,12 @@ public class ContestPistasPlayers : MonoBehaviour
     /// </summary>
     void panel4()
     {
-        FillPanelDetails(curPag + 4);
+        FillPanelDetails(curPag % trackinfo.Length + 4);
     }
 
     void panel5()
     {
-        FillPanelDetails(curPag + 5);
+        FillPanelDetails(curPag % trackinfo.Length + 5);
     }
 
     void FillPanelDetails(int idx)
@@ -466,8 +482,8 @@ public class ContestPistasPlayers : MonoBehaviour
 
     void FillPistasMenu()
     {
-        // The modulo keeps the start index inside the buffer. With 11 slots, curPag 12 starts at
-        // index 1.
+        // The modulo gives the start index inside the loaded page. With 12 slots, curPag 12 starts
+        // at index 0 of the second page.
         int ct = curPag % trackinfo.Length;
         for (int i = 0; i < pistasPorPag; i++)
         {
@@ -584,6 +600,7 @@ public class ContestPistasPlayers : MonoBehaviour
             // give 2.
             totalPag = totalPistas / pistasPorPag;
             pistasAvailable = retMessage.listTracks.Count;
+            indexWinner = -1;
 
             for (int i = 0; i < pistasAvailable; i++)
             {
@@ -601,8 +618,6 @@ public class ContestPistasPlayers : MonoBehaviour
                 trackinfo[i].PlayerCountry = trackInfo.country;
                 trackinfo[i].TrackWinner = int.Parse(trackInfo.trackWinner);
 
-                // indexWinner is never reset between replies, so a later list without a winner
-                // keeps the old index.
                 if (trackinfo[i].TrackWinner == 1)
                 {
                     indexWinner = i;
@@ -617,7 +632,7 @@ public class ContestPistasPlayers : MonoBehaviour
                 trackinfo[i].TrackContest = 1;
             }
 
-            if (pistasAvailable > 0)
+            if (pistasAvailable > pistasPorPag - 1)
             {
                 RandomTrackInfo();
             }
@@ -717,8 +732,8 @@ public class ContestPistasPlayers : MonoBehaviour
      **/
     void RandomTrackInfo()
     {
-        // Only the first pistasPorPag - 1 slots are shuffled. Each receives an entry whose id was
-        // not among the original first three.
+        // Only the first pistasPorPag - 1 slots are shuffled, and only when more tracks are loaded.
+        // Each receives an entry whose id was not among the original first three.
         int trackInfoCount = pistasPorPag - 1;
         int[] trackIDS = new int[trackInfoCount];
         for (int i = 0; i < trackInfoCount; i++)
@@ -731,10 +746,8 @@ public class ContestPistasPlayers : MonoBehaviour
             int j = 0;
             do
             {
-                // Random.Range with ints excludes the maximum, so the last loaded track is never
-                // picked. If fewer than four tracks are outside the original first three, this
-                // loop never ends.
-                randIdx = UnityEngine.Random.Range(0, pistasAvailable-1);
+                // Random.Range with ints excludes the maximum, so every loaded track can be picked.
+                randIdx = UnityEngine.Random.Range(0, pistasAvailable);
                 for (j = 0; j < trackIDS.Length; j++)
                 {
                     if (trackIDS[j] == trackinfo[randIdx].TrackID)
@@ -745,6 +758,11 @@ public class ContestPistasPlayers : MonoBehaviour
             CustomTrackInfo tmp = trackinfo[i];
             trackinfo[i] = trackinfo[randIdx];
             trackinfo[randIdx] = tmp;
+            // The winner's index follows its entry through the swap.
+            if (indexWinner == i)
+                indexWinner = randIdx;
+            else if (indexWinner == randIdx)
+                indexWinner = i;
         }
     }
 

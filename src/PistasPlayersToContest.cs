@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Text;
 using UnityEngine;
 
@@ -658,10 +659,10 @@ public static class PlayerPrefsX {
         // the key stays.
         if (V3Array.Length == 0) { return false; }
         StringBuilder sbBuffer = new StringBuilder();
-        // Each element is written with Vector3.ToString as "(x, y, z)", the form parseVector3
-        // reads back.
-        for (int i = 0; i < V3Array.Length - 1; i++) { sbBuffer.Append(V3Array[i]).Append("|"); }
-        sbBuffer.Append(V3Array[V3Array.Length - 1]);
+        // Each element is written as "(x, y, z)" in full precision with a '.' decimal point, the
+        // form parseVector3 reads back.
+        for (int i = 0; i < V3Array.Length - 1; i++) { sbBuffer.AppendFormat(CultureInfo.InvariantCulture, "({0:R}, {1:R}, {2:R})", V3Array[i].x, V3Array[i].y, V3Array[i].z).Append("|"); }
+        sbBuffer.AppendFormat(CultureInfo.InvariantCulture, "({0:R}, {1:R}, {2:R})", V3Array[V3Array.Length - 1].x, V3Array[V3Array.Length - 1].y, V3Array[V3Array.Length - 1].z);
         try { PlayerPrefs.SetString(key, sbBuffer.ToString()); }
         catch (Exception e) { e.ToString(); return false; }
         return true;
@@ -845,9 +846,9 @@ public static class PlayerPrefsX {
         string tmp = sourceString.Substring(1, sourceString.Length - 2);
         Vector3 result;
         string[] temp = tmp.Split(","[0]);
-        result.x = float.Parse(temp[0]);
-        result.y = float.Parse(temp[1]);
-        result.z = float.Parse(temp[2]);
+        result.x = float.Parse(temp[0], CultureInfo.InvariantCulture);
+        result.y = float.Parse(temp[1], CultureInfo.InvariantCulture);
+        result.z = float.Parse(temp[2], CultureInfo.InvariantCulture);
         return result;
     }
 }
