@@ -113,12 +113,13 @@ public class CustomTrackInfo
         string countryState = PlayerCountry;
         if (!string.IsNullOrEmpty(countryState))
         {
-            // "Country - State" becomes "Country". A value without '-' returns an empty string.
+            // "Country - State" becomes "Country". A value without '-' is the country itself.
             int idx = countryState.IndexOf('-');
             if (idx >= 0)
             {
                 return countryState.Substring(0, idx).Trim();
             }
+            return countryState.Trim();
         }
         return string.Empty;
     }

@@ -127,7 +127,7 @@ public class DragablePanels : MonoBehaviour {
 			if(direcao == dir.X)
 				manager.CurrentPanel.gameObject.transform.position = new Vector3 (camStart.x+(delta*speed), camStart.y, camStart.z);
 			if(direcao == dir.Y)
-				manager.CurrentPanel.gameObject.transform.position = new Vector3 (camStart.x, camStart.y+(delta*0.4f), camStart.z);
+				manager.CurrentPanel.gameObject.transform.position = new Vector3 (camStart.x, camStart.y+(delta*speed), camStart.z);
 			
 		}
 		

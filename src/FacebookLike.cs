@@ -56,8 +56,9 @@ public class FacebookLike : MonoBehaviour {
 				PlayerPrefs.SetInt("FBLike_Mostrou_Mes", mesAnterior);
 			}
 			
-			// Only day numbers are subtracted, e.g. stored 3 and today 5 gives 2. The month-end
-			// cases give 1, which stays below the threshold.
+			// Day numbers are subtracted, e.g. stored 3 and today 5 gives 2. The month-end cases
+			// give 1, which stays below the threshold; any other later month adds the length of
+			// the stored month, e.g. stored 30 April and today 3 May gives 3.
 			int subtraiuDia = diaAtual - diaAnterior;
 			
 				if(diaAtual == 1 && diaAnterior == 31){
@@ -75,6 +76,10 @@ public class FacebookLike : MonoBehaviour {
 				else if(diaAtual == 1 && diaAnterior == 29 && mesAnterior == 2)
 				{
 					subtraiuDia = 1;
+				}
+				else if(System.DateTime.Now.Month != mesAnterior)
+				{
+					subtraiuDia += System.DateTime.DaysInMonth(System.DateTime.Now.Year, mesAnterior);
 				}
 				
 				if(subtraiuDia >= 2){

@@ -258,8 +258,7 @@ public class Garage : MonoBehaviour
 					MoedaPrecoCar.SetActiveRecursively(true);
 					speed.Value = ((MainScript.Equipamentos[1]+1)*45/5 + (Equipamento0+1)*20/10 + (MainScript.Equipamentos[8]+1)*20 / 5)/100f;
 					handling.Value = ((MainScript.Equipamentos[8]+1)*37/5 + (MainScript.Equipamentos[2]+1)*25/5 + (Equipamento0+1)*24/10 )/100f;
-					// Here the tier comes from the previewed car, so it is used without the +1.
-					grip.Value = ((MainScript.Equipamentos[3]+1 + (MainScript.Equipamentos[4]+1))*34/10 + (MainScript.Equipamentos[5]+1 + (MainScript.Equipamentos[6]+1))*34/10 + Equipamento0*15/10)/100f;
+					grip.Value = ((MainScript.Equipamentos[3]+1 + (MainScript.Equipamentos[4]+1))*34/10 + (MainScript.Equipamentos[5]+1 + (MainScript.Equipamentos[6]+1))*34/10 + (Equipamento0+1)*15/10)/100f;
 					coinsPlayer.transform.localPosition  = coinsPlayerPos;
 				}
 				else
@@ -521,7 +520,7 @@ public class Garage : MonoBehaviour
 		
 		/// <summary>
 		/// Turns the equipped car id into a stat tier. Ids 10 to 14 share tiers 0 to 4 with ids 0
-		/// to 4. Any other id leaves the previous tier in place.
+		/// to 4, and ids 15 to 18 get tiers 10 to 13, as their car panels 16 to 19 do.
 		/// </summary>
 		void StatisOutrosPanels()
 		{
@@ -545,6 +544,8 @@ public class Garage : MonoBehaviour
 				Equipamento0 = 8;
 			else if(MainScript.Equipamentos[0] == 9)
 				Equipamento0 = 9;
+			else if(MainScript.Equipamentos[0] >= 15 && MainScript.Equipamentos[0] <= 18)
+				Equipamento0 = MainScript.Equipamentos[0] - 5;
 		}
 		/// <summary>
 		/// Turns the previewed car panel index into a tier. Panels 1 to 10 pair up, two per tier,
@@ -712,8 +713,7 @@ public class Garage : MonoBehaviour
 		void BuyCarro()
 		{
 			int i = carpanel.CurrentPanel.GetComponent<IdentificadorCarro>().IdCar - 1;
-			// An owned car returns early without an event. A failed purchase still sends the
-			// bought event.
+			// An owned car or a failed purchase returns without an event.
 			if (MainScript.Carenagem[i])
 			{
 				return;
@@ -728,6 +728,7 @@ public class Garage : MonoBehaviour
 			else 
 			{
 				EnoughCoins();
+				return;
 			}
 			SendStatistics.send("ItemBought_Car"+i);
 		}
@@ -747,6 +748,7 @@ public class Garage : MonoBehaviour
 			else 
 			{
 				EnoughCoins();
+				return;
 			}
 			SendStatistics.send("ItemBought_Chassi"+i);
 		}
@@ -766,6 +768,7 @@ public class Garage : MonoBehaviour
 			else 
 			{
 				EnoughCoins();
+				return;
 			}
 			SendStatistics.send("ItemBought_Engine"+i);
 		}
@@ -785,6 +788,7 @@ public class Garage : MonoBehaviour
 			else 
 			{
 				EnoughCoins();
+				return;
 			}
 			SendStatistics.send("ItemBought_Wheel"+i);
 		}
@@ -814,6 +818,7 @@ public class Garage : MonoBehaviour
 			else 
 			{
 				EnoughCoins();
+				return;
 			}
 			SendStatistics.send("ItemBought_Tire"+i);
 		}
@@ -839,6 +844,7 @@ public class Garage : MonoBehaviour
 			else 
 			{
 				EnoughCoins();
+				return;
 			}
 			SendStatistics.send("ItemBought_Suspension"+i);
 		}

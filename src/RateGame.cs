@@ -79,20 +79,26 @@ public class RateGame : MonoBehaviour {
 	       
 	       
 	       
-	       if(PlayerPrefs.HasKey("RateStars_Mostrou_dia")){
+	       if(PlayerPrefs.HasKey("RateStars_Mostrou_dia") && PlayerPrefs.HasKey("RateStars_Mostrou_mes")){
 		       	ontem = PlayerPrefs.GetInt("RateStars_Mostrou_dia");
 		       	Month    = PlayerPrefs.GetInt("RateStars_Mostrou_mes");
 	       
 	       }else{
-		       	// First run: stamps today as the reference day, giving a difference of 0 this
-		       	// launch.
+		       	// First run: stamps today as the reference day and month, giving a difference of
+		       	// 0 this launch.
 		       	ontem = System.DateTime.Now.Day;
 		       	PlayerPrefs.SetInt("RateStars_Mostrou_dia", ontem);
+		       	Month = System.DateTime.Now.Month;
+		       	PlayerPrefs.SetInt("RateStars_Mostrou_mes", Month);
 	       }   		
 	       
-	       		// Plain day-of-month subtraction; across a month boundary it goes negative (e.g.
-	       		// day 3 minus day 28 is -25) and only the cases below are patched to 1.
+	       		// Day-of-month subtraction; a later month adds the length of the stored month
+	       		// (e.g. day 3 minus day 28 of February is -25, plus 28 gives 3), and the cases
+	       		// below set the day after a month's last day to 1.
 	       		diferenca = hoje-ontem;
+	       		if(System.DateTime.Now.Month != Month){
+	       			diferenca += System.DateTime.DaysInMonth(System.DateTime.Now.Year, Month);
+	       		}
 		       
 		       if(   hoje==1 && ontem==31){
 			       		diferenca=1;

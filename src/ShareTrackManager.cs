@@ -131,6 +131,7 @@ public class ShareTrackManager : ServerManager
 			break;
 		}
 		
+		UnityEngine.Object.Destroy(tex2);
 		return res;
 	}
 

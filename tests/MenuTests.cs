@@ -79,6 +79,19 @@ public class MenuTests : GameTest
 	}
 
 	[Fact]
+	public void TheLikeOfferDismissedLastMonthComesBackDaysLater()
+	{
+		System.DateTime dismissed = System.DateTime.Now.AddDays(-(System.DateTime.Now.Day + 1));
+		PlayerPrefs.SetInt("FBLike_Mostrou_Dia", dismissed.Day);
+		PlayerPrefs.SetInt("FBLike_Mostrou_Mes", dismissed.Month);
+		PlayerPrefs.SetInt("RateStars", 1);
+		Load("Menu");
+		Run("send PanelManager BringIn TELA_MENU");
+		Frames(2);
+		Assert.Contains("panels PanelManager: FACEBOOK\n", Show());
+	}
+
+	[Fact]
 	public void ResetErasesEveryKeyAndTheReloadedMenuWritesTheDefaults()
 	{
 		PlayerPrefsX.SetBoolArray("Motor", new bool[] { true, true, true, false, false, false });
