@@ -22,8 +22,8 @@ public class FadeLogo : MonoBehaviour {
 	void Update () {
 		if (TempoLogo.tempoLogo >= 5.0f) {
 		// Alpha eases toward 1. Dividing by timeScale keeps the fade speed the same whatever the
-		// time scale.
-		lerp = Mathf.Lerp (lerp, 1, Time.deltaTime/ Time.timeScale);
+		// time scale; at time scale 0 (paused) the fade holds.
+		lerp = Mathf.Lerp (lerp, 1, Time.timeScale > 0f ? Time.deltaTime/ Time.timeScale : 0f);
 
 		colorStart.a = lerp;
 				renderer.material.color = colorStart;

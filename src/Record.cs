@@ -23,6 +23,7 @@ public class Record
     private Texture2D mCountryTexture = null;
     private Texture2D mCarTexture = null;
     private GameObject mCarGameObject = null;
+    private GameObject mCarIconeGameObject = null;
 
     public Record()
     {
@@ -308,8 +309,8 @@ public class Record
     public GameObject GetCarIconeGameObject()
     {
 
-        // Unlike the loaders above, this reloads every call and overwrites the cached car model
-        // field, so a later GetCarGameObject returns the icon.
+        // Unlike the loaders above, this reloads every call, into its own field so the cached car
+        // model stays.
         if (mCarId >= 0)
         {
 
@@ -318,69 +319,69 @@ public class Record
             switch (mCarId)
             {
                 case 0:
-                    mCarGameObject = (GameObject)Resources.Load("icones carros/icone orient", typeof(GameObject));
+                    mCarIconeGameObject = (GameObject)Resources.Load("icones carros/icone orient", typeof(GameObject));
                     break;
                 case 1:
-                    mCarGameObject = (GameObject)Resources.Load("icones carros/icone trotter", typeof(GameObject));
+                    mCarIconeGameObject = (GameObject)Resources.Load("icones carros/icone trotter", typeof(GameObject));
                     break;
                 case 2:
-                    mCarGameObject = (GameObject)Resources.Load("icones carros/icone luxe", typeof(GameObject));
+                    mCarIconeGameObject = (GameObject)Resources.Load("icones carros/icone luxe", typeof(GameObject));
                     break;
                 case 3:
-                    mCarGameObject = (GameObject)Resources.Load("icones carros/icone snake", typeof(GameObject));
+                    mCarIconeGameObject = (GameObject)Resources.Load("icones carros/icone snake", typeof(GameObject));
                     break;
                 case 4:
-                    mCarGameObject = (GameObject)Resources.Load("icones carros/icone speedX", typeof(GameObject));
+                    mCarIconeGameObject = (GameObject)Resources.Load("icones carros/icone speedX", typeof(GameObject));
                     break;
                 case 5:
-                    mCarGameObject = (GameObject)Resources.Load("icones carros/icone stealth", typeof(GameObject));
+                    mCarIconeGameObject = (GameObject)Resources.Load("icones carros/icone stealth", typeof(GameObject));
                     break;
                 case 6:
-                    mCarGameObject = (GameObject)Resources.Load("icones carros/icone daytona", typeof(GameObject));
+                    mCarIconeGameObject = (GameObject)Resources.Load("icones carros/icone daytona", typeof(GameObject));
                     break;
                 case 7:
-                    mCarGameObject = (GameObject)Resources.Load("icones carros/icone champion", typeof(GameObject));
+                    mCarIconeGameObject = (GameObject)Resources.Load("icones carros/icone champion", typeof(GameObject));
                     break;
                 case 8:
-                    mCarGameObject = (GameObject)Resources.Load("icones carros/icone formula", typeof(GameObject));
+                    mCarIconeGameObject = (GameObject)Resources.Load("icones carros/icone formula", typeof(GameObject));
                     break;
                 case 9:
-                    mCarGameObject = (GameObject)Resources.Load("icones carros/icone rita", typeof(GameObject));
+                    mCarIconeGameObject = (GameObject)Resources.Load("icones carros/icone rita", typeof(GameObject));
                     break;
                 case 10:
-                    mCarGameObject = (GameObject)Resources.Load("icones carros/icone fort", typeof(GameObject));
+                    mCarIconeGameObject = (GameObject)Resources.Load("icones carros/icone fort", typeof(GameObject));
                     break;
                 case 11:
-                    mCarGameObject = (GameObject)Resources.Load("icones carros/icone lee", typeof(GameObject));
+                    mCarIconeGameObject = (GameObject)Resources.Load("icones carros/icone lee", typeof(GameObject));
                     break;
                 case 12:
-                    mCarGameObject = (GameObject)Resources.Load("icones carros/icone maranello", typeof(GameObject));
+                    mCarIconeGameObject = (GameObject)Resources.Load("icones carros/icone maranello", typeof(GameObject));
                     break;
                 case 13:
-                    mCarGameObject = (GameObject)Resources.Load("icones carros/icone speedster", typeof(GameObject));
+                    mCarIconeGameObject = (GameObject)Resources.Load("icones carros/icone speedster", typeof(GameObject));
                     break;
                 case 14:
-                    mCarGameObject = (GameObject)Resources.Load("icones carros/icone bugger", typeof(GameObject));
+                    mCarIconeGameObject = (GameObject)Resources.Load("icones carros/icone bugger", typeof(GameObject));
                     break;
                 case 15:
-                    mCarGameObject = (GameObject)Resources.Load("icones carros/icone greaser", typeof(GameObject));
+                    mCarIconeGameObject = (GameObject)Resources.Load("icones carros/icone greaser", typeof(GameObject));
                     break;
                 case 16:
-                    mCarGameObject = (GameObject)Resources.Load("icones carros/icone cabriolet_f", typeof(GameObject));
+                    mCarIconeGameObject = (GameObject)Resources.Load("icones carros/icone cabriolet_f", typeof(GameObject));
                     break;
                 case 17:
-                    mCarGameObject = (GameObject)Resources.Load("icones carros/icone cabriolet", typeof(GameObject));
+                    mCarIconeGameObject = (GameObject)Resources.Load("icones carros/icone cabriolet", typeof(GameObject));
                     break;
                 case 18:
-                    mCarGameObject = (GameObject)Resources.Load("icones carros/icone indy", typeof(GameObject));
+                    mCarIconeGameObject = (GameObject)Resources.Load("icones carros/icone indy", typeof(GameObject));
                     break;
                 case 19:
-                    mCarGameObject = (GameObject)Resources.Load("icones carros/icone wing", typeof(GameObject));
+                    mCarIconeGameObject = (GameObject)Resources.Load("icones carros/icone wing", typeof(GameObject));
                     break;
             }
         }
 
-        return mCarGameObject;
+        return mCarIconeGameObject;
     }
 
     public void SetCountry(string mCountry)

@@ -45,9 +45,10 @@ public class RecordViewer : MonoBehaviour
                 pos.Text = record.GetPosition() + "th PLACE";
                 break;
             default:
-                // Throws on a position that is not a plain integer.
+                // Throws on a position that is not a plain integer. A tens digit of 1 (111, 112,
+                // 113 ...) takes "th" whatever the last digit.
                 int i = Int32.Parse(record.GetPosition());
-                switch (i % 10)
+                switch (i % 100 / 10 == 1 ? 0 : i % 10)
                 {
                     case 1:
                         pos.Text = record.GetPosition() + "st PLACE";

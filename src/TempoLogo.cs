@@ -31,9 +31,9 @@ public class TempoLogo : MonoBehaviour {
 			ApareceLogo=true;
 		}
 		else{
-			// Dividing by timeScale cancels time scaling; a timeScale of 0 would give infinity or
-			// NaN.
-			tempoLogo+=Time.deltaTime/Time.timeScale;	
+			// Dividing by timeScale cancels time scaling; at a timeScale of 0 (paused) the count
+			// holds.
+			tempoLogo+=Time.timeScale > 0f ? Time.deltaTime/Time.timeScale : 0f;	
 		}
 	}
 	

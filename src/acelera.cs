@@ -131,19 +131,19 @@ public class acelera : MonoBehaviour, IComparable
 			{
 				Chassi = 6;
 				pneuR = 6;
-				motore = 6f;
+				motored = 6;
 			}
 			else if (carenagem == 18)
 			{
 				Chassi = 7;
 				pneuR = 7;
-				motore = 7f;
+				motored = 7;
 			}
 			else if (carenagem == 17 || carenagem == 16)
 			{
 				Chassi = 8;
 				pneuR = 8;
-				motore = 8f;
+				motored = 8;
 			}
 			else
 			{
@@ -478,6 +478,10 @@ public class acelera : MonoBehaviour, IComparable
 					energized = false;
 				}
 			}
+			else
+			{
+				count = 10;
+			}
 		}
 		if (energized)
 		{
@@ -526,10 +530,7 @@ public class acelera : MonoBehaviour, IComparable
 		}
 		if (finished)
 		{
-			if (acelera.tempototal > tempototal)
-			{
-				return -1;
-			}
+			return acelera.finished ? tempototal.CompareTo(acelera.tempototal) : -1;
 		}
 		else
 		{

@@ -79,6 +79,23 @@ public class MenuTests : GameTest
 	}
 
 	[Fact]
+	public void TheLogoFadeHoldsWhilePausedAndEndsAfter()
+	{
+		Load("Logo");
+		TempoLogo tempo = (TempoLogo)Object.FindObjectOfType(typeof(TempoLogo));
+		while (tempo.tempoLogo < 5.5f) Frames(1);
+		Frames(3);
+		Material logo = GameObject.Find("logoRc").renderer.material;
+		float alpha = logo.color.a;
+		Time.timeScale = 0f;
+		Frames(3);
+		Assert.Equal(alpha, logo.color.a);
+		Time.timeScale = 6f;
+		Frames(300);
+		Assert.True(logo.color.a > 0.99f);
+	}
+
+	[Fact]
 	public void TheLikeOfferDismissedLastMonthComesBackDaysLater()
 	{
 		System.DateTime dismissed = System.DateTime.Now.AddDays(-(System.DateTime.Now.Day + 1));
