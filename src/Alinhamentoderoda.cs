@@ -71,8 +71,8 @@ public class Alinhamentoderoda : MonoBehaviour {
 
 		Malha.transform.rotation = CorrespondingCollider.transform.rotation*Quaternion.Euler(RotationValue,CorrespondingCollider.steerAngle,0);
 		// rpm times 6 gives degrees per second, since one turn is 360 degrees and a minute is 60
-		// seconds; deltaTime covers only this frame, not the four skipped ones.
-		RotationValue+=CorrespondingCollider.rpm*6*Time.deltaTime;
+		// seconds; five frames' time passed since the last turn, as four were skipped.
+		RotationValue+=CorrespondingCollider.rpm*6*Time.deltaTime*5;
 
 		
 		//skidmarks

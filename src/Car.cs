@@ -85,8 +85,8 @@ public class Car : MonoBehaviour {
 			ca.addSoundFx (gameObject.GetComponent<AudioSource>());
 			ca.addSoundFx(peel);
 		} else {
-			// With no audio controller in the scene the engine is muted, because nothing would set
-			// its volume.
+			// With no audio controller in the scene the engine is muted, and FixedUpdate keeps it
+			// at 0, because nothing would set its volume.
 			audio.volume = 0;
 		}
 
@@ -94,24 +94,24 @@ public class Car : MonoBehaviour {
 	
 		if(lighton)
 		{
-			// Each Find returns the first matching object; renaming it lets the second Find return
-			// the other light of the same name.
-			spotf1 = GameObject.Find("luzes/luz dianteira");
+			// Each Find returns the first matching object of this car; renaming it lets the second
+			// Find return the other light of the same name.
+			spotf1 = transform.Find("luzes/luz dianteira").gameObject;
 			spotf1.name="luz dianteira f1";
 			
-			spotf2 = GameObject.Find("luzes/luz dianteira");
+			spotf2 = transform.Find("luzes/luz dianteira").gameObject;
 			spotf2.name="luz dianteira f2";
 			
-			spotr1 = GameObject.Find("luzes/luz traseira");
+			spotr1 = transform.Find("luzes/luz traseira").gameObject;
 			spotr1.name="luz traseira r1";
 			
-			spotr2 = GameObject.Find("luzes/luz traseira");
+			spotr2 = transform.Find("luzes/luz traseira").gameObject;
 			spotr2.name="luz traseira r2";
 
 			t1 = (GameObject)Instantiate(frontlight,spotf1.transform.position,spotf1.transform.rotation);
 			t2 = (GameObject)Instantiate(frontlight,spotf2.transform.position,spotf2.transform.rotation);
-			t3 = (GameObject)Instantiate(backlight,spotr1.transform.position,spotf1.transform.rotation);
-			t4 = (GameObject)Instantiate(backlight,spotr2.transform.position,spotf1.transform.rotation);
+			t3 = (GameObject)Instantiate(backlight,spotr1.transform.position,spotr1.transform.rotation);
+			t4 = (GameObject)Instantiate(backlight,spotr2.transform.position,spotr2.transform.rotation);
 			
 			t1.transform.parent = transform;
 			t2.transform.parent = transform;
@@ -124,6 +124,7 @@ public class Car : MonoBehaviour {
 			//player equipamentos
 			rigidbody.drag=0.05f;
 			Chassi = MainScript.Equipamentos[1];
+			roda = MainScript.Equipamentos[2];
 			pneuF = MainScript.Equipamentos[3];
 			pneuR = MainScript.Equipamentos[4];
 			suspF = MainScript.Equipamentos[5];
@@ -484,9 +485,9 @@ public class Car : MonoBehaviour {
 			w3.brakeTorque = 10;
 			w4.brakeTorque = 10;
 		}
-		// Braking input is negative, so the torque comes out negative too. With ABS a wheel is
-		// braked only while its rpm is above ABSCoeficient; a slower wheel gets no brake torque
-		// this step.
+		// Braking input is negative, so it is negated into the positive torque the wheels take.
+		// With ABS a wheel is braked only while its rpm is above ABSCoeficient; a slower wheel
+		// gets no brake torque this step.
 		if(acell<0)
 		{
 			if(ABS)
@@ -494,33 +495,33 @@ public class Car : MonoBehaviour {
 				if(w1.rpm>ABSCoeficient)
 				{
 					ABSLight=true;
-					w1.brakeTorque = frontbreak*acell;
+					w1.brakeTorque = -frontbreak*acell;
 				}
 
 				if(w2.rpm>ABSCoeficient)
 				{
 					ABSLight=true;
-					w2.brakeTorque = frontbreak*acell;
+					w2.brakeTorque = -frontbreak*acell;
 				}
 
 				if(w3.rpm>ABSCoeficient)
 				{
 					ABSLight=true;
-					w3.brakeTorque = rearbreak*acell;
+					w3.brakeTorque = -rearbreak*acell;
 				}
 
 				if(w4.rpm>ABSCoeficient)
 				{
 					ABSLight=true;
-					w4.brakeTorque = rearbreak*acell;
+					w4.brakeTorque = -rearbreak*acell;
 				}
 			}
 			else 
 			{
-				w1.brakeTorque = frontbreak*acell;
-				w2.brakeTorque = frontbreak*acell;
-				w3.brakeTorque = rearbreak*acell;
-				w4.brakeTorque = rearbreak*acell;
+				w1.brakeTorque = -frontbreak*acell;
+				w2.brakeTorque = -frontbreak*acell;
+				w3.brakeTorque = -rearbreak*acell;
+				w4.brakeTorque = -rearbreak*acell;
 			}
 		}
 
@@ -535,7 +536,7 @@ public class Car : MonoBehaviour {
 		if(audio)
 		{
 			audio.pitch = rpmdarodaR/motorTone/5;
-			audio.volume = Mathf.Min(rpmdarodaR/100,MainScript.volumefx);
+			audio.volume = ControleAudio.caudio ? Mathf.Min(rpmdarodaR/100,MainScript.volumefx) : 0;
 
 		}
 		// The torque curve is read at rpm/100, so its useful range is 0 to 5.

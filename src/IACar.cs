@@ -215,8 +215,9 @@ public class IACar : MonoBehaviour
 				PlayerWay.transform.position = transform.position;
 		}
 
-		// When the waypoint lies behind, the car reverses and steers to turn around.
-		if (!car.player && angle < 315.0f && angle > 225.0f) {// corrige a manobra contraria
+		// When the waypoint lies behind, within 45 degrees of straight back, the car reverses and
+		// steers to turn around.
+		if (!car.player && Vector3.Angle (PlayerPos, Forward) > 135.0f) {// corrige a manobra contraria
 			car.inputacell2 = -1.0f;
 			car.inputsterring = (angle - 90.0f) / 100.0f;
 			return;
@@ -243,8 +244,8 @@ public class IACar : MonoBehaviour
 							for(int h=0;h<Currentsector.Length;h++){
 								IdealLap[h*indexsector]=Currentsector[h];
 								if(hasnew) { // só grava se tiver novo recorde. (CPU)
-									PositionControl.IdealLap[g*indexsector]=Currentsector[g];
-									PositionControl.IdealLapAcell[g*indexsector]=CurrentsectorAcell[g];
+									PositionControl.IdealLap[h*indexsector]=Currentsector[h];
+									PositionControl.IdealLapAcell[h*indexsector]=CurrentsectorAcell[h];
 								}
 							}
 							niveldaia ++;

@@ -39,6 +39,7 @@ public class Instanciador : MonoBehaviour {
 				//player
 				Car car = carros [MainScript.Equipamentos[0]].GetComponent<Car> ();
 				car.Chassi = MainScript.Equipamentos [1];
+				car.roda = MainScript.Equipamentos [2];
 				car.pneuF = MainScript.Equipamentos [3];
 				car.pneuR = MainScript.Equipamentos [4];
 				car.suspF = MainScript.Equipamentos [5];
