@@ -147,9 +147,9 @@ public class TrackEditor : MonoBehaviour {
 		estadoGame = new EstadoGame();
 		
 		// These values match the ones estado takes.
-		estadoGame.BuildMode 	= (int)0;
-		estadoGame.ModifyMode	= (int)1;
-		estadoGame.ViewMode		= (int)2;
+		estadoGame.BuildMode 	= 0;
+		estadoGame.ModifyMode	= 1;
+		estadoGame.ViewMode		= 2;
 		
 		lastTouchPos = Vector3.zero;
 		lastTouchWorldPos = Vector3.zero;
