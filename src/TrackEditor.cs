@@ -293,7 +293,6 @@ public class TrackEditor : MonoBehaviour {
 			// In view mode a click sets cameralookat to the hit point raised by zoom, ignoring
 			// layer 8.
 			if (Input.GetMouseButton(0)) {
-				// this makes the action move to whatever we click on, even in edit mode!
 				
 				Ray r =  minhacamera.camera.ScreenPointToRay(Input.mousePosition);
 				RaycastHit hit = new RaycastHit();
@@ -1270,7 +1269,7 @@ public class TrackEditor : MonoBehaviour {
 			GeraPista = true;                                     //cria a rua de novo ate o penultima peça
 		}
 		else {
-			pistavec[index] = proximapeca = 0;                       //pegamos a peça anterior e verificamos ela para poder redesenha-la
+			pistavec[index] = proximapeca = 0;
 			GeraPista = true;                                     //cria a rua de novo ate o penultima peça
 		}
 		changemat(pecascolocadas[index]);
