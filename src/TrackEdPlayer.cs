@@ -136,13 +136,13 @@ public class TrackEdPlayer : MonoBehaviour {
 			// The optional W?p waypoint is linked before W?u; otherwise the previous waypoint goes
 			// straight to W?u.
 			if(GameObject.Find("/"+pecascolocadas[i].name+"/W1p")){
-				wayatual1=(GameObject)GameObject.Find("/"+pecascolocadas[i].name+"/W1p");
+				wayatual1=GameObject.Find("/"+pecascolocadas[i].name+"/W1p");
 				wp1.Proximo=wayatual1;
 				if(i==(pistavec.Length-1)){
 					((nextWay)wayatual1.GetComponent ("nextWay")).Proximo=wayprimeiro1;
 				}
 				}else{
-					wayatual1=(GameObject)GameObject.Find("/"+pecascolocadas[i].name+"/W1u");
+					wayatual1=GameObject.Find("/"+pecascolocadas[i].name+"/W1u");
 		    		wp1.Proximo=wayatual1;
 					// The wrap back to the first waypoint checks the full array length, so it only
 					// happens when no -1 ends the list early.
@@ -152,35 +152,35 @@ public class TrackEdPlayer : MonoBehaviour {
 				}
 				
 				// The next piece always links from this piece's W?u.
-				wayatual1=(GameObject)GameObject.Find("/"+pecascolocadas[i].name+"/W1u");
+				wayatual1=GameObject.Find("/"+pecascolocadas[i].name+"/W1u");
 					
 					//Definido proximos waypoints
 					nextWay wp2 = (nextWay)wayatual2.GetComponent ("nextWay");
 			if(GameObject.Find("/"+pecascolocadas[i].name+"/W2p")){
-			wayatual2=(GameObject)GameObject.Find("/"+pecascolocadas[i].name+"/W2p");
+			wayatual2=GameObject.Find("/"+pecascolocadas[i].name+"/W2p");
 			wp2.Proximo=wayatual2;
 			if(i==(pistavec.Length-1)){
 				((nextWay)wayatual2.GetComponent ("nextWay")).Proximo=wayprimeiro2;
 			}
 			}else{
-					wayatual2=(GameObject)GameObject.Find("/"+pecascolocadas[i].name+"/W2u");
+					wayatual2=GameObject.Find("/"+pecascolocadas[i].name+"/W2u");
 		    		wp2.Proximo=wayatual2;
 					if(i==(pistavec.Length-1)){
 					wp2.Proximo=wayprimeiro2;
 					}
 			}
-			wayatual2=(GameObject)GameObject.Find("/"+pecascolocadas[i].name+"/W2u");
+			wayatual2=GameObject.Find("/"+pecascolocadas[i].name+"/W2u");
 					
 					//Definido proximos waypoints
 					nextWay wp3 = (nextWay)wayatual3.GetComponent ("nextWay");
 			if(GameObject.Find("/"+pecascolocadas[i].name+"/W3p")){
-			wayatual3=(GameObject)GameObject.Find("/"+pecascolocadas[i].name+"/W3p");
+			wayatual3=GameObject.Find("/"+pecascolocadas[i].name+"/W3p");
 			wp3.Proximo=wayatual3;
 			if(i==(pistavec.Length-1)){
 				((nextWay)wayatual3.GetComponent ("nextWay")).Proximo=wayprimeiro3;
 			}
 			}else{
-			wayatual3=(GameObject)GameObject.Find("/"+pecascolocadas[i].name+"/W3u");
+			wayatual3=GameObject.Find("/"+pecascolocadas[i].name+"/W3u");
 			wp3.Proximo=wayatual3;
 					if(i==(pistavec.Length-1)){
 					wp3.Proximo=wayprimeiro3;
@@ -189,25 +189,25 @@ public class TrackEdPlayer : MonoBehaviour {
 			}
 			
 				
-				wayatual3=(GameObject)GameObject.Find("/"+pecascolocadas[i].name+"/W3u");
+				wayatual3=GameObject.Find("/"+pecascolocadas[i].name+"/W3u");
 					
 					//Definido proximos waypoints
 					nextWay wp4 = (nextWay)wayatual4.GetComponent ("nextWay");
 			if(GameObject.Find("/"+pecascolocadas[i].name+"/W4p")){
-			wayatual4=(GameObject)GameObject.Find("/"+pecascolocadas[i].name+"/W4p");
+			wayatual4=GameObject.Find("/"+pecascolocadas[i].name+"/W4p");
 			wp4.Proximo=wayatual4;
 			if(i==(pistavec.Length-1)){
 				((nextWay)wayatual4.GetComponent ("nextWay")).Proximo=wayprimeiro4;
 			}
 			}else{
-			wayatual4=(GameObject)GameObject.Find("/"+pecascolocadas[i].name+"/W4u");
+			wayatual4=GameObject.Find("/"+pecascolocadas[i].name+"/W4u");
 			wp4.Proximo=wayatual4;
 					if(i==(pistavec.Length-1)){
 						wp4.Proximo=wayprimeiro4;
 					}
 			}
 			
-			wayatual4=(GameObject)GameObject.Find("/"+pecascolocadas[i].name+"/W4u");
+			wayatual4=GameObject.Find("/"+pecascolocadas[i].name+"/W4u");
 				
 			
 			if(pecascolocadas[i].transform.Find("locator1")!=null){
