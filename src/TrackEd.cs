@@ -103,7 +103,7 @@ public class TrackEd : MonoBehaviour {
 				}else{
 					wayatual1=GameObject.Find("/"+pecascolocadas[i].name+"/W1u");
 		    		wp1.Proximo=wayatual1;
-					// On the last entry without a W?p, the lane closes back to its first waypoint.
+					// On the last entry the lane closes back to its first waypoint, as the W?p branch does.
 					if(i==(pistavec.Length-1)){
 					wp1.Proximo=wayprimeiro1;
 					}
