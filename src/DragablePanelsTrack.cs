@@ -57,8 +57,8 @@ public class DragablePanelsTrack : MonoBehaviour {
 				delta = t.position.x - lastp.x;
 			if(direcao == dir.Y)
 				delta = t.position.y - lastp.y;
-			// This tests the previous frame's delta, because delta is already 0 on the mouse-up
-			// frame.
+			// This tests the previous frame's delta, the same rule as the mouse release below,
+			// where delta is already 0 on the mouse-up frame.
 			if(t.phase == TouchPhase.Ended && Mathf.Abs(prevdelta) > 30)
 			{
 				if(prevdelta<0)
