@@ -381,12 +381,12 @@ public class PistasPlayers : MonoBehaviour
 		
 	}
 	
-	private void SameRateStars(MeshRenderer[] fromThis, MeshRenderer[] toThis)
+	private void SameRateStars(MeshRenderer[] toThis, MeshRenderer[] fromThis)
 	{
 		// Always copies exactly five entries; both arrays need at least five renderers.
 		for (int i = 0; i < 5; i++)
 		{
-			fromThis[i].enabled = toThis[i].enabled;
+			toThis[i].enabled = fromThis[i].enabled;
 		}
 	}
 
