@@ -478,8 +478,8 @@ public class PistasPlayers : MonoBehaviour
 		{
 			print ("ERRO EM INDEX, index = " + idx);
 		}
-		// Indexes outside 0..3 return null, and callers then fail on the null array; the detail
-		// panels panel4 and panel5 pass 4 and 5.
+		// Indexes outside 0..3 return null; both callers keep idx below pistasPorPag, so panel4
+		// and panel5 never get here.
 		return null;
 	}
 	
