@@ -728,7 +728,7 @@ public class PistasPlayers : MonoBehaviour
 		prev.SetActiveRecursively(curPag != 0);
 		// Compares the screen index curPag / 4 against the last screen; with totalPistas 0
 		// lastPage is 0, so the comparison is against -1 and Next stays shown.
-		next.SetActiveRecursively((int)(curPag / pistasPorPag) != (lastPage - 1));
+		next.SetActiveRecursively((curPag / pistasPorPag) != (lastPage - 1));
 	}
 	
 	private void Back()
