@@ -593,8 +593,8 @@ public class ContestPistasPlayers : MonoBehaviour
 
             ListTrackMessageJSON retMessage = ((ListTrackMessageJSON)message);
 
-            int.TryParse(((ListTrackMessageJSON)message).numPages, out totalPag);
-            int.TryParse(((ListTrackMessageJSON)message).totalTracks, out totalPistas);
+            int.TryParse(retMessage.numPages, out totalPag);
+            int.TryParse(retMessage.totalTracks, out totalPistas);
 
             // Overrides the parsed numPages with a value that rounds down, for example 9 tracks
             // give 2.

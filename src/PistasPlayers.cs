@@ -824,8 +824,8 @@ public class PistasPlayers : MonoBehaviour
 			
 			ListTrackMessageJSON listTrackMessage = (ListTrackMessageJSON)message;
 			
-			int.TryParse(((ListTrackMessageJSON)message).numPages, out totalPag);
-			int.TryParse(((ListTrackMessageJSON)message).totalTracks, out totalPistas);
+			int.TryParse(listTrackMessage.numPages, out totalPag);
+			int.TryParse(listTrackMessage.totalTracks, out totalPistas);
 			
 			// Overwrites the page count just parsed from numPages with one derived from the track
 			// total; for example 10 tracks gives 10 / 4 = 2 by integer division.

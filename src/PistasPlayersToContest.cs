@@ -532,8 +532,8 @@ public class PistasPlayersToContest : MonoBehaviour {
             Invoke("SetCameraCullingPistas", 0.2f);
 
             ListTrackMessageJSON msgList = (ListTrackMessageJSON)message;
-            int.TryParse(((ListTrackMessageJSON)message).numPages, out totalPag);
-            int.TryParse(((ListTrackMessageJSON)message).totalTracks, out totalPistas);
+            int.TryParse(msgList.numPages, out totalPag);
+            int.TryParse(msgList.totalTracks, out totalPistas);
             totalPag = totalPistas / pistasPorPag;
             // Each response refills the cache from index 0. Only the first listTracks.Count
             // entries are current; the rest keep older data.
