@@ -187,11 +187,11 @@ public class PistasPlayersToContest : MonoBehaviour {
         // index, so the key matches the ID appended below.
         PlayerPrefsX.SetStringArray( "trackInfo_" + TrackAtualID.ToString(), trackinfo[(curPag % trackinfo.Length) + currentpista].ToStringArray());
         //agora preciso inserir a pista nos arquivos de pistas baixadas
-        String[] aux2 = PlayerPrefsX.GetStringArray("pistaNomes_downloaded", string.Empty, 0);
-        String[] aux = new String[aux2.Length + 1];
-        System.Array.Copy(aux2, aux, aux2.Length);
-        aux[aux2.Length] = trackinfo[(curPag % trackinfo.Length) + currentpista].TrackID.ToString();
-        PlayerPrefsX.SetStringArray("pistaNomes_downloaded", aux);
+        String[] pistasDownlArr = PlayerPrefsX.GetStringArray("pistaNomes_downloaded", string.Empty, 0);
+        String[] newPistasDownlArr = new String[pistasDownlArr.Length + 1];
+        System.Array.Copy(pistasDownlArr, newPistasDownlArr, pistasDownlArr.Length);
+        newPistasDownlArr[pistasDownlArr.Length] = trackinfo[(curPag % trackinfo.Length) + currentpista].TrackID.ToString();
+        PlayerPrefsX.SetStringArray("pistaNomes_downloaded", newPistasDownlArr);
 
         SendStatistics.send("CustomTrack_Download");
     }
@@ -490,22 +490,22 @@ public class PistasPlayersToContest : MonoBehaviour {
         FeedBackText.Text = "DELETED WITH SUCCESS.";
         confirmation.transform.localPosition = new Vector3(0f, -100f, -106f);
 
-        String aux = String.Empty;
+        String trackIDdeletada = String.Empty;
         PlayerPrefs.DeleteKey("trackInfo_" + TrackAtualID.ToString());
-        aux = TrackAtualID.ToString();
-        String[] aux2 = PlayerPrefsX.GetStringArray("pistaNomes_downloaded", string.Empty, 0);
-        List<String> aux3 = new List<string>();
-        for (int i = 0; i < aux2.Length; i++) {
-            if (aux2[i] != aux) {
-                aux3.Add(aux2[i]);
+        trackIDdeletada = TrackAtualID.ToString();
+        String[] pistasDownlArr = PlayerPrefsX.GetStringArray("pistaNomes_downloaded", string.Empty, 0);
+        List<String> newPistasDownlList = new List<string>();
+        for (int i = 0; i < pistasDownlArr.Length; i++) {
+            if (pistasDownlArr[i] != trackIDdeletada) {
+                newPistasDownlList.Add(pistasDownlArr[i]);
             }
         }
         // SetStringArray refuses an empty array without writing, so an emptied list is removed
         // with DeleteKey. Back then sees no downloads and goes to Menu.
-        if (aux3.Count == 0) {
+        if (newPistasDownlList.Count == 0) {
             PlayerPrefs.DeleteKey("pistaNomes_downloaded");
         } else {
-            PlayerPrefsX.SetStringArray("pistaNomes_downloaded", aux3.ToArray());
+            PlayerPrefsX.SetStringArray("pistaNomes_downloaded", newPistasDownlList.ToArray());
         }
     }
 
