@@ -550,8 +550,8 @@ public class PistasPlayersToContest : MonoBehaviour {
                 trackinfo[i].TrackDesign = track.content;
                 trackinfo[i].RateAverage = int.Parse(track.ratingAverage);
                 trackinfo[i].TrackVersion = int.Parse(track.trackVersion);
-                String milis = HTRUtils.FmtTime(track.bestLap);
-                trackinfo[i].BestLap = HTRUtils.GetFromFmtTime(milis);
+                String bestLapStr = HTRUtils.FmtTime(track.bestLap);
+                trackinfo[i].BestLap = HTRUtils.GetFromFmtTime(bestLapStr);
                 trackinfo[i].IsPlayer = false;
                 trackinfo[i].IsShared = true;
                 trackinfo[i].IsClosed = true;
