@@ -516,7 +516,7 @@ public class ContestPistasPlayers : MonoBehaviour
         }
 
         // Page count rounds up, so 9 tracks at 4 per page give 3 pages.
-        int totalPags = Mathf.CeilToInt((float)totalPistas / (float)pistasPorPag);
+        int totalPags = Mathf.CeilToInt((float)totalPistas / pistasPorPag);
 
         prev.SetActiveRecursively(curPag != 0);
         // Next is hidden on the last page. With 0 tracks, totalPags is 0 and next stays visible.

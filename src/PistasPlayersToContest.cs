@@ -452,7 +452,7 @@ public class PistasPlayersToContest : MonoBehaviour {
         }
 
         // pagination
-        int totalPages = Mathf.CeilToInt((float) totalPistas / (float)pistasPorPag);
+        int totalPages = Mathf.CeilToInt((float) totalPistas / pistasPorPag);
         // Next hides on the last page. 10 tracks give CeilToInt(10 / 4) = 3 pages, and at curPag 8
         // the page index 8 / 4 = 2 equals 3 - 1.
         prev.SetActiveRecursively(curPag != 0);
