@@ -372,8 +372,8 @@ public class PistasPlayersToContest : MonoBehaviour {
             estrelaAtual.Value = estrela[idx].Value;
             pistaAtual.pistaTracado = pistas[idx].pistaTracado;
             pistaAtual.geraPista = true;
-            // The start position is picked by half the design array length. 80 entries give 40 (<
-            // 50), 200 give 100 (< 150); at 300 or more the previous startPos stays.
+            // The start position is picked by half the design string's length. 80 characters give 40
+            // (< 50), 200 give 100 (< 150); at 300 or more the previous startPos stays.
             if (pistaAtual.pistaTracado.Length / 2 < 50) {
                 pistaAtual.startPos = new Vector3(-31536f, 657.8f, -1617f);
             } else if (pistaAtual.pistaTracado.Length / 2 < 150) {
