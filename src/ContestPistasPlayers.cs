@@ -173,13 +173,13 @@ public class ContestPistasPlayers : MonoBehaviour
         // while FillPanelDetails keeps TrackAtualID and currentpista pointing at the same entry.
         PlayerPrefsX.SetStringArray("trackInfo_" + TrackAtualID.ToString(), trackinfo[currentpista].ToStringArray());
 
-        string[] temp = PlayerPrefsX.GetStringArray("pistaNomes_downloaded");
+        string[] pistasDownlArr = PlayerPrefsX.GetStringArray("pistaNomes_downloaded");
         // Appends this id to the downloaded list. The id is not checked against the list first, so
         // downloading the same track again adds a duplicate entry.
-        var newList2 = new string[temp.Length + 1];
-        Array.Copy(temp, newList2, temp.Length);
-        newList2[temp.Length] = trackinfo[currentpista].TrackID.ToString();
-        PlayerPrefsX.SetStringArray("pistaNomes_downloaded", newList2);
+        var newPistasDownlArr = new string[pistasDownlArr.Length + 1];
+        Array.Copy(pistasDownlArr, newPistasDownlArr, pistasDownlArr.Length);
+        newPistasDownlArr[pistasDownlArr.Length] = trackinfo[currentpista].TrackID.ToString();
+        PlayerPrefsX.SetStringArray("pistaNomes_downloaded", newPistasDownlArr);
         SendStatistics.send("CustomTrack_Download");
     }
 
@@ -545,20 +545,20 @@ public class ContestPistasPlayers : MonoBehaviour
         confirmation.transform.localPosition = new Vector3(0f, -100f, -106f);
 
 
-        string nome = string.Empty;
+        string trackIDdeletada = string.Empty;
 
         // Removes both the stored info and the id's entry in the downloaded list. An emptied list
         // deletes the key instead of saving an empty array.
         PlayerPrefs.DeleteKey("trackInfo_" + TrackAtualID.ToString());
-        nome = TrackAtualID.ToString();
+        trackIDdeletada = TrackAtualID.ToString();
 
-        string[] databaseItemCode = PlayerPrefsX.GetStringArray("pistaNomes_downloaded");
+        string[] pistasDownlArr = PlayerPrefsX.GetStringArray("pistaNomes_downloaded");
         List<string> pistaNomesList = new List<string>();
-        for (int i = 0; i < databaseItemCode.Length; i++)
+        for (int i = 0; i < pistasDownlArr.Length; i++)
         {
-            if (databaseItemCode[i] != nome)
+            if (pistasDownlArr[i] != trackIDdeletada)
             {
-                pistaNomesList.Add(databaseItemCode[i]);
+                pistaNomesList.Add(pistasDownlArr[i]);
             }
         }
 
