@@ -450,13 +450,13 @@ public class ContestPistasPlayers : MonoBehaviour
                 Delete.transform.localPosition = new Vector3(82f, -33f, -600f);
                 Download.transform.localPosition = new Vector3(82f, -33f, -600f);
 
-                CustomTrackInfo temp = new CustomTrackInfo(PlayerPrefsX.GetStringArray(trackinfo[idx].TrackName + "_trackInfo"));
+                CustomTrackInfo info = new CustomTrackInfo(PlayerPrefsX.GetStringArray(trackinfo[idx].TrackName + "_trackInfo"));
                 // A lower lap time from the server replaces the one stored on the device. A higher
                 // one is never written back.
-                if (temp.BestLap > trackinfo[idx].BestLap)
+                if (info.BestLap > trackinfo[idx].BestLap)
                 {
-                    temp.BestLap = trackinfo[idx].BestLap;
-                    PlayerPrefsX.SetStringArray(temp.TrackName + "_trackInfo", temp.ToStringArray());
+                    info.BestLap = trackinfo[idx].BestLap;
+                    PlayerPrefsX.SetStringArray(info.TrackName + "_trackInfo", info.ToStringArray());
                 }
             }
             else if (PlayerPrefs.HasKey("trackInfo_" + trackinfo[idx].TrackID.ToString()))
@@ -464,11 +464,11 @@ public class ContestPistasPlayers : MonoBehaviour
                 Delete.transform.localPosition = new Vector3(82f, -33f, 0f);
                 Download.transform.localPosition = new Vector3(82f, -33f, -600f);
 
-                CustomTrackInfo temp = new CustomTrackInfo(PlayerPrefsX.GetStringArray("trackInfo_" + trackinfo[idx].TrackID.ToString()));
-                if (temp.BestLap > trackinfo[idx].BestLap)
+                CustomTrackInfo info = new CustomTrackInfo(PlayerPrefsX.GetStringArray("trackInfo_" + trackinfo[idx].TrackID.ToString()));
+                if (info.BestLap > trackinfo[idx].BestLap)
                 {
-                    temp.BestLap = trackinfo[idx].BestLap;
-                    PlayerPrefsX.SetStringArray("trackInfo_" + temp.TrackID, temp.ToStringArray());
+                    info.BestLap = trackinfo[idx].BestLap;
+                    PlayerPrefsX.SetStringArray("trackInfo_" + info.TrackID, info.ToStringArray());
                 }
             }
             else
@@ -484,21 +484,21 @@ public class ContestPistasPlayers : MonoBehaviour
     {
         // The modulo gives the start index inside the loaded page. With 12 slots, curPag 12 starts
         // at index 0 of the second page.
-        int ct = curPag % trackinfo.Length;
+        int idxOffset = curPag % trackinfo.Length;
         for (int i = 0; i < pistasPorPag; i++)
         {
-            if (ct + i < pistasAvailable)
+            if (idxOffset + i < pistasAvailable)
             {
                 pistaPanel[i].SetActiveRecursively(true);
-                estrela[i].Value = trackinfo[ct + i].RateAverage/5f;
-                pistas[i].pistaTracado = trackinfo[ct + i].TrackDesign;
-                trackname[i].Text = trackinfo[ct + i].TrackName;
-                username[i].Text = trackinfo[ct + i].Username;
-                BestLaps[i] = trackinfo[ct + i].BestLap;
+                estrela[i].Value = trackinfo[idxOffset + i].RateAverage/5f;
+                pistas[i].pistaTracado = trackinfo[idxOffset + i].TrackDesign;
+                trackname[i].Text = trackinfo[idxOffset + i].TrackName;
+                username[i].Text = trackinfo[idxOffset + i].Username;
+                BestLaps[i] = trackinfo[idxOffset + i].BestLap;
 
                 // The winner's tile is hidden from the list. The winner is reached through its own
                 // view instead.
-                if (trackinfo[ct + i].TrackWinner == 1)
+                if (trackinfo[idxOffset + i].TrackWinner == 1)
                 {
                     pistaLayer[i].transform.position = new Vector3(10f, 10000f, 0f);
                     pistaPanel[i].SetActiveRecursively(false);
