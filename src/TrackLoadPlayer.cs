@@ -16,7 +16,7 @@ public class TrackLoadPlayer : MonoBehaviour {
 	public Vector3 positione;
 
     public string[] Pistas;
-    string[] s ;
+    string[] pistaNomes ;
 	public string Pistanome="Nova1";
 	public Transform largadapivo;
 	private Transform child;
@@ -82,22 +82,22 @@ public class TrackLoadPlayer : MonoBehaviour {
         Prev.SetActiveRecursively(false);
 
         rotacionarPivot = true;
-        s = PlayerPrefsX.GetStringArray("pistaNomes", "", 0);
+        pistaNomes = PlayerPrefsX.GetStringArray("pistaNomes", "", 0);
 
-        for (int i = s.Length - 1; i >= 0; i--)
+        for (int i = pistaNomes.Length - 1; i >= 0; i--)
         {
-            if (PlayerPrefs.HasKey(s[i] + "_track") == true)
+            if (PlayerPrefs.HasKey(pistaNomes[i] + "_track") == true)
             {
-                int[] pistatemp = PlayerPrefsX.GetIntArray(s[i] +"_track");
+                int[] pistatemp = PlayerPrefsX.GetIntArray(pistaNomes[i] +"_track");
                 CustomTrackInfo customtrackinfo = new CustomTrackInfo();
-                customtrackinfo.TrackName = s[i];
+                customtrackinfo.TrackName = pistaNomes[i];
                 customtrackinfo.TrackDesign = HTRUtils.IntArrayToString(pistatemp);
-                customtrackinfo.BestLap = PlayerPrefs.GetFloat(s[i] + "_record");
+                customtrackinfo.BestLap = PlayerPrefs.GetFloat(pistaNomes[i] + "_record");
                 customtrackinfo.IsPlayer = true;
 
                 // The old keys are deleted once read, so the conversion runs once per track.
-                PlayerPrefs.DeleteKey(s[i] + "_track");
-                PlayerPrefs.DeleteKey(s[i] + "_record");
+                PlayerPrefs.DeleteKey(pistaNomes[i] + "_track");
+                PlayerPrefs.DeleteKey(pistaNomes[i] + "_record");
 
                 bool isValid = false;
 
@@ -112,15 +112,15 @@ public class TrackLoadPlayer : MonoBehaviour {
                 }
                 // The info entry is written even for open tracks, so they are not converted again
                 // but also never listed.
-                PlayerPrefsX.SetStringArray(s[i] + "_trackInfo", customtrackinfo.ToStringArray());
+                PlayerPrefsX.SetStringArray(pistaNomes[i] + "_trackInfo", customtrackinfo.ToStringArray());
 
                 if (customtrackinfo.IsClosed)
                 {
                     PistasListInfo.Add(customtrackinfo);
                 }
-            } else if (PlayerPrefs.HasKey(s[i] + "_trackInfo") == true)
+            } else if (PlayerPrefs.HasKey(pistaNomes[i] + "_trackInfo") == true)
             {
-                CustomTrackInfo customtrackinfo = new CustomTrackInfo(PlayerPrefsX.GetStringArray(s[i]+"_trackInfo"));
+                CustomTrackInfo customtrackinfo = new CustomTrackInfo(PlayerPrefsX.GetStringArray(pistaNomes[i]+"_trackInfo"));
                 //formato de salvamento das pistas nomepista_track como int[], nomepista_record como float de tipo de database PlayerPrefs
                 if (customtrackinfo.IsClosed)
                 {
