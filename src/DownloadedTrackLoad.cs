@@ -297,10 +297,10 @@ public class DownloadedTrackLoad : MonoBehaviour {
 		Titulo.Text = Pistas[numerodapista].TrackName;
 		if(moedas.Length>0){
 			// A track titled "EMPTY" hides its title and the race and browse buttons.
-			bool bl = Titulo.Text == "EMPTY";
-			Titulo.transform.gameObject.SetActiveRecursively(!bl);
-			botaoRace.SetActiveRecursively(!bl);
-			botaoBrowse.SetActiveRecursively(!bl);;
+			bool vazia = Titulo.Text == "EMPTY";
+			Titulo.transform.gameObject.SetActiveRecursively(!vazia);
+			botaoRace.SetActiveRecursively(!vazia);
+			botaoBrowse.SetActiveRecursively(!vazia);;
 		}
 	}
 	
