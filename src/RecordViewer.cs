@@ -29,7 +29,7 @@ public class RecordViewer : MonoBehaviour
     public void UpdateRecordInfo(Record record)
     {
 
-        bool pp = record.IsPlayer();
+        bool isPlayer = record.IsPlayer();
         name.Text = record.GetName();
         bestLap.Text = record.GetScore();
         date.Text = record.GetDateInsert();
