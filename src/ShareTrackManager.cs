@@ -87,18 +87,18 @@ public class ShareTrackManager : ServerManager
 			float ratioX = ((float)tex2.width) / width;
 			float ratioY = ((float)tex2.height) / height;
 			
-			for (int y = 0; y < width; y++) {
-				for (int x = 0; x < height; x++) {
-					int p1i = (int) Mathf.Floor(y * ratioX);
-					int p2i = (int) Mathf.Floor(x * ratioY);
+			for (int x = 0; x < width; x++) {
+				for (int y = 0; y < height; y++) {
+					int p1i = (int) Mathf.Floor(x * ratioX);
+					int p2i = (int) Mathf.Floor(y * ratioY);
 					int p3i = p1i + 1;
 					if (p3i >= tex2.width) { p3i = p1i; }
 					
 					int p4i = p2i + 1;
 					if (p4i >= tex2.height) { p4i = p2i; }
 					
-					float x1  = y * ratioX - p1i;
-					float y1  = x * ratioY - p2i;
+					float x1  = x * ratioX - p1i;
+					float y1  = y * ratioY - p2i;
 					float x2 = (1.0f - x1);
 					float y2 = (1.0f - y1);
 					
@@ -120,7 +120,7 @@ public class ShareTrackManager : ServerManager
 					float ij_r = x2 * col3.r + x1 * col4.r;
 					float r = y2 * ii_r + y1 * ij_r;
 					
-					res.SetPixel(y, x, new Color(r , g , b));
+					res.SetPixel(x, y, new Color(r , g , b));
 				}
 			}
 			
