@@ -180,7 +180,7 @@ public class TrackLoadPlayer : MonoBehaviour {
     /// </summary>
     void SharingTrack()
     {
-        PlayerPrefs.SetString("playerName", txtPlayerName.Text);
+        PlayerPrefs.SetString(MainScript.KEY_PLAYER_NAME, txtPlayerName.Text);
         MainScript.PlayerName = txtPlayerName.Text;
         DontWantParticipateShareTrackPromotion();
     }
