@@ -270,7 +270,6 @@ public class SetaGaragem : MonoBehaviour {
 
 
 
-		// The cast drops any fractional part of the money value.
 		PlayerPrefs.SetInt("grana", (int)MainScript.getGrana());
 
 
