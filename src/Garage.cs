@@ -154,12 +154,12 @@ public class Garage : MonoBehaviour
 		/// b is the ownership list and index is a 0-based item. The equip label is green only when
 		/// Equipamentos[equipindex] equals that item.
 		/// </summary>
-		void setLabels(SpriteText buy, SpriteText equipCar, bool[] b, int index, int equipindex) 
+		void setLabels(SpriteText buy, SpriteText equip, bool[] b, int index, int equipindex) 
 		{
 			buy.Text = b[index] ? "BOUGHT" : "BUY"; 
 			buy.color = b[index] ? Color.green : Color.red;
-			equipCar.Text = MainScript.Equipamentos[equipindex] == index ? "EQUIPED" : "EQUIP";
-			equipCar.color = MainScript.Equipamentos[equipindex] == index ? Color.green : Color.red;
+			equip.Text = MainScript.Equipamentos[equipindex] == index ? "EQUIPED" : "EQUIP";
+			equip.color = MainScript.Equipamentos[equipindex] == index ? Color.green : Color.red;
 		}
 		
 		void Update()
