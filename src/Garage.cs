@@ -3,7 +3,7 @@ using UnityEngine;
 /// Garage screen: shows the equipped car and parts, previews stat bars for whatever the sub-panels
 /// currently show, and handles buying and equipping with coins. Equipamentos slots used here: 0
 /// car, 1 chassis, 2 wheel, 3 front tyre, 4 rear tyre, 5 front suspension, 6 rear suspension, 7
-/// fuel, 8 engine.
+/// nitro, 8 engine.
 /// </summary>
 public class Garage : MonoBehaviour
 {
@@ -689,7 +689,7 @@ public class Garage : MonoBehaviour
 		void Refill() 
 		{
 			
-			// Costs 10 coins for each missing fuel unit. With fuel at 40, the refill costs 600.
+			// Costs 10 coins for each missing nitro unit. With nitro at 40, the refill costs 600.
 			// With a full tank it costs 0, and the check always passes.
 			uint refillCost = (uint)((100 - MainScript.Equipamentos[7]) * 10);
 			
