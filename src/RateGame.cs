@@ -35,8 +35,8 @@ public class RateGame : MonoBehaviour {
 	       			
 	       		Month = System.DateTime.Now.Month;
 	       			PlayerPrefs.SetInt("RateStars_Mostrou_mes", Month);
-		       			i=0;
-	       			PlayerPrefs.SetInt("RateStars_contador", i);
+		       			contador=0;
+	       			PlayerPrefs.SetInt("RateStars_contador", contador);
 	       			
 		
 		       		DisplayNow=false;	
@@ -48,7 +48,7 @@ public class RateGame : MonoBehaviour {
 		int hoje;
 		int diferenca;
 		int Month;
-		int i;
+		int contador;
 		
 		// Use this for initialization
 	void Start () {	
@@ -134,15 +134,15 @@ public class RateGame : MonoBehaviour {
 
 
 			       if(PlayerPrefs.HasKey("RateStars_contador")){
-			       			i=PlayerPrefs.GetInt("RateStars_contador");
+			       			contador=PlayerPrefs.GetInt("RateStars_contador");
 			       }
 			       
-			       i=i+1;
-			       PlayerPrefs.SetInt("RateStars_contador", i);
+			       contador=contador+1;
+			       PlayerPrefs.SetInt("RateStars_contador", contador);
 
 			       // The prompt appears on the fifth counted launch and every one after, until
 			       // cancel resets the counter.
-			       if(i>4){
+			       if(contador>4){
 				       
 				   		DisplayNow=true;
 				        
