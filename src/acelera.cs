@@ -124,7 +124,7 @@ public class acelera : MonoBehaviour, IComparable
 	private void Start()
 	{
 		iaerrorfix = 9f;
-		tempdrag = base.rigidbody.drag;
+		tempdrag = rigidbody.drag;
 		if (player)
 		{
 			if (carenagem == 19)
@@ -155,7 +155,7 @@ public class acelera : MonoBehaviour, IComparable
 		else
 		{
 			tempdrag -= MainScript.dificuldade / 20f;
-			downforce += (float)MainScript.dificuldade * 2f;
+			downforce += MainScript.dificuldade * 2f;
 			Chassi = UnityEngine.Random.Range(0, MainScript.Equipamentos[1] + MainScript.dificuldade);
 			pneuR = UnityEngine.Random.Range(0, MainScript.Equipamentos[4] + MainScript.dificuldade + 1);
 			motored = UnityEngine.Random.Range(0, MainScript.Equipamentos[8]);
@@ -179,31 +179,31 @@ public class acelera : MonoBehaviour, IComparable
 		switch (Chassi)
 		{
 		case 0:
-			base.rigidbody.mass = 21f;
+			rigidbody.mass = 21f;
 			break;
 		case 1:
-			base.rigidbody.mass = 20f;
+			rigidbody.mass = 20f;
 			break;
 		case 2:
-			base.rigidbody.mass = 19.5f;
+			rigidbody.mass = 19.5f;
 			break;
 		case 3:
-			base.rigidbody.mass = 19f;
+			rigidbody.mass = 19f;
 			break;
 		case 4:
-			base.rigidbody.mass = 18.5f;
+			rigidbody.mass = 18.5f;
 			break;
 		case 5:
-			base.rigidbody.mass = 18.3f;
+			rigidbody.mass = 18.3f;
 			break;
 		case 6:
-			base.rigidbody.mass = 7.5f;
+			rigidbody.mass = 7.5f;
 			break;
 		case 7:
-			base.rigidbody.mass = 14.3f;
+			rigidbody.mass = 14.3f;
 			break;
 		case 8:
-			base.rigidbody.mass = 18f;
+			rigidbody.mass = 18f;
 			break;
 		}
 		switch (motored)
@@ -266,9 +266,9 @@ public class acelera : MonoBehaviour, IComparable
 			stiffnessr = 0.5f;
 			break;
 		}
-		if ((bool)Waypoint)
+		if (Waypoint)
 		{
-			base.rigidbody.centerOfMass = centrodemassa;
+			rigidbody.centerOfMass = centrodemassa;
 		}
 		CriarRodas(pneuR);
 		UnityEngine.Object original;
@@ -285,7 +285,7 @@ public class acelera : MonoBehaviour, IComparable
 		{
 			original = (GameObject)Resources.Load("Sombra");
 		}
-		sombra = (GameObject)UnityEngine.Object.Instantiate(original, base.transform.position + new Vector3(0f, -1.7f, 0f), base.transform.rotation);
+		sombra = (GameObject)Instantiate(original, transform.position + new Vector3(0f, -1.7f, 0f), transform.rotation);
 		sombrafilho = sombra.transform.GetChild(0).gameObject;
 		sombrafilho.transform.localScale = AjustedaSombra;
 		if (player)
@@ -298,21 +298,21 @@ public class acelera : MonoBehaviour, IComparable
 
 	private void Update()
 	{
-		if ((bool)sombra && (bool)sombrafilho)
+		if (sombra && sombrafilho)
 		{
 			RaycastHit hitInfo;
-			if (Physics.Raycast(new Vector3(base.transform.position.x, base.transform.position.y, base.transform.position.z), -Vector3.up, out hitInfo))
+			if (Physics.Raycast(new Vector3(transform.position.x, transform.position.y, transform.position.z), -Vector3.up, out hitInfo))
 			{
 				if (onlinemode)
 				{
-					sombra.transform.position = new Vector3(base.transform.position.x, hitInfo.point.y + 0.1f, base.transform.position.z) + base.transform.forward * (base.rigidbody.velocity.magnitude / 100f);
+					sombra.transform.position = new Vector3(transform.position.x, hitInfo.point.y + 0.1f, transform.position.z) + transform.forward * (rigidbody.velocity.magnitude / 100f);
 				}
 				else
 				{
-					sombra.transform.position = new Vector3(base.transform.position.x, hitInfo.point.y + 0.1f, base.transform.position.z);
+					sombra.transform.position = new Vector3(transform.position.x, hitInfo.point.y + 0.1f, transform.position.z);
 				}
 				sombra.transform.up = hitInfo.normal;
-				sombrafilho.transform.localRotation = Quaternion.Euler(sombrafilho.transform.localRotation.eulerAngles.x, base.transform.rotation.eulerAngles.y, sombrafilho.transform.localRotation.eulerAngles.z);
+				sombrafilho.transform.localRotation = Quaternion.Euler(sombrafilho.transform.localRotation.eulerAngles.x, transform.rotation.eulerAngles.y, sombrafilho.transform.localRotation.eulerAngles.z);
 			}
 			else
 			{
@@ -330,14 +330,14 @@ public class acelera : MonoBehaviour, IComparable
 			}
 			if (energized)
 			{
-				velocity = base.rigidbody.velocity.magnitude;
-				float num = Quaternion.Angle(oldrotation, base.transform.localRotation);
+				velocity = rigidbody.velocity.magnitude;
+				float num = Quaternion.Angle(oldrotation, transform.localRotation);
 				if (velocity / 20f > 0.8f)
 				{
 					peel.pitch = velocity / 15f;
 				}
 				peel.volume = num / 30f * MainScript.volumefx;
-				oldrotation = base.transform.localRotation;
+				oldrotation = transform.localRotation;
 				if (Time.timeScale > 0f)
 				{
 					Rodas[0].transform.Rotate(Vector3.right, 0f - velocity);
@@ -350,7 +350,7 @@ public class acelera : MonoBehaviour, IComparable
 			}
 			else
 			{
-				tempoparado += Time.deltaTime * (float)posicao;
+				tempoparado += Time.deltaTime * posicao;
 				motor.volume = 0f;
 				peel.volume = 0f;
 				if (iaerrorfix > 1f)
@@ -387,7 +387,7 @@ public class acelera : MonoBehaviour, IComparable
 		if (finished)
 		{
 			player = false;
-			base.collider.isTrigger = true;
+			collider.isTrigger = true;
 		}
 		if (active && energized)
 		{
@@ -399,7 +399,7 @@ public class acelera : MonoBehaviour, IComparable
 			{
 				float num = 0f;
 				num = ((!(reduzir < -1f)) ? reduzir : (-1f));
-				motore = (float)numero_magico_aceleracao - num * (base.rigidbody.velocity.magnitude / iaerrorfix);
+				motore = numero_magico_aceleracao - num * (rigidbody.velocity.magnitude / iaerrorfix);
 				if (motore < 100f)
 				{
 					motore = 100f;
@@ -407,13 +407,13 @@ public class acelera : MonoBehaviour, IComparable
 			}
 			if (downforce > 0f)
 			{
-				base.rigidbody.AddRelativeForce(Vector3.up * (velocity / 100f) * downforce * -1f);
+				rigidbody.AddRelativeForce(Vector3.up * (velocity / 100f) * downforce * -1f);
 			}
 			bool flag = false;
-			base.rigidbody.drag = 0.01f;
+			rigidbody.drag = 0.01f;
 			if (ColiderRodas[2].isGrounded)
 			{
-				base.rigidbody.drag = tempdrag;
+				rigidbody.drag = tempdrag;
 				flag = true;
 				Vector3 relativeForce = Vector3.forward * motore / motordiv;
 				if (player)
@@ -438,11 +438,11 @@ public class acelera : MonoBehaviour, IComparable
 						relativeForce = Vector3.forward * 180f;
 					}
 				}
-				base.rigidbody.AddRelativeForce(relativeForce);
+				rigidbody.AddRelativeForce(relativeForce);
 			}
 			if (ColiderRodas[3].isGrounded)
 			{
-				base.rigidbody.drag = tempdrag;
+				rigidbody.drag = tempdrag;
 				flag = true;
 				Vector3 relativeForce2 = Vector3.forward * motore / motordiv;
 				if (player)
@@ -467,7 +467,7 @@ public class acelera : MonoBehaviour, IComparable
 						relativeForce2 = Vector3.forward * 180f;
 					}
 				}
-				base.rigidbody.AddRelativeForce(relativeForce2);
+				rigidbody.AddRelativeForce(relativeForce2);
 			}
 			if (!flag)
 			{
@@ -485,7 +485,7 @@ public class acelera : MonoBehaviour, IComparable
 		}
 		if (energized)
 		{
-			lastPos = base.transform.position;
+			lastPos = transform.position;
 		}
 	}
 
@@ -506,13 +506,13 @@ public class acelera : MonoBehaviour, IComparable
 
 	private void OnNetworkInstantiate(NetworkMessageInfo msg)
 	{
-		base.rigidbody.isKinematic = false;
-		if ((bool)base.networkView)
+		rigidbody.isKinematic = false;
+		if (networkView)
 		{
-			if (base.networkView.isMine)
+			if (networkView.isMine)
 			{
 				player = true;
-				base.gameObject.name += "player";
+				gameObject.name += "player";
 			}
 			else
 			{
@@ -588,8 +588,8 @@ public class acelera : MonoBehaviour, IComparable
 		Rodas = new GameObject[4];
 		for (int i = 0; i < ColiderRodas.Length; i++)
 		{
-			Rodas[i] = (GameObject)UnityEngine.Object.Instantiate(gameObject, ColiderRodas[i].transform.position + ColiderRodas[i].transform.up * -0.2f, ColiderRodas[i].transform.rotation);
-			Rodas[i].transform.parent = base.transform;
+			Rodas[i] = (GameObject)Instantiate(gameObject, ColiderRodas[i].transform.position + ColiderRodas[i].transform.up * -0.2f, ColiderRodas[i].transform.rotation);
+			Rodas[i].transform.parent = transform;
 			wheelFrictionCurve.extremumSlip = ColiderRodas[i].sidewaysFriction.extremumSlip;
 			wheelFrictionCurve.extremumValue = ColiderRodas[i].sidewaysFriction.extremumValue;
 			wheelFrictionCurve.asymptoteSlip = ColiderRodas[i].sidewaysFriction.asymptoteSlip;
