@@ -331,12 +331,12 @@ public class acelera : MonoBehaviour, IComparable
 			if (energized)
 			{
 				velocity = rigidbody.velocity.magnitude;
-				float num = Quaternion.Angle(oldrotation, transform.localRotation);
+				float giro = Quaternion.Angle(oldrotation, transform.localRotation);
 				if (velocity / 20f > 0.8f)
 				{
 					peel.pitch = velocity / 15f;
 				}
-				peel.volume = num / 30f * MainScript.volumefx;
+				peel.volume = giro / 30f * MainScript.volumefx;
 				oldrotation = transform.localRotation;
 				if (Time.timeScale > 0f)
 				{
@@ -397,9 +397,9 @@ public class acelera : MonoBehaviour, IComparable
 			}
 			else
 			{
-				float num = 0f;
-				num = ((!(reduzir < -1f)) ? reduzir : (-1f));
-				motore = numero_magico_aceleracao - num * (rigidbody.velocity.magnitude / iaerrorfix);
+				float reducao = 0f;
+				reducao = ((!(reduzir < -1f)) ? reduzir : (-1f));
+				motore = numero_magico_aceleracao - reducao * (rigidbody.velocity.magnitude / iaerrorfix);
 				if (motore < 100f)
 				{
 					motore = 100f;
@@ -409,12 +409,12 @@ public class acelera : MonoBehaviour, IComparable
 			{
 				rigidbody.AddRelativeForce(Vector3.up * (velocity / 100f) * downforce * -1f);
 			}
-			bool flag = false;
+			bool noChao = false;
 			rigidbody.drag = 0.01f;
 			if (ColiderRodas[2].isGrounded)
 			{
 				rigidbody.drag = tempdrag;
-				flag = true;
+				noChao = true;
 				Vector3 relativeForce = Vector3.forward * motore / motordiv;
 				if (player)
 				{
@@ -443,33 +443,33 @@ public class acelera : MonoBehaviour, IComparable
 			if (ColiderRodas[3].isGrounded)
 			{
 				rigidbody.drag = tempdrag;
-				flag = true;
-				Vector3 relativeForce2 = Vector3.forward * motore / motordiv;
+				noChao = true;
+				Vector3 relativeForce = Vector3.forward * motore / motordiv;
 				if (player)
 				{
 					if (reduzir == -1f && MainScript.dificuldade < 2)
 					{
-						relativeForce2 = Vector3.forward * 300f;
+						relativeForce = Vector3.forward * 300f;
 					}
 					if (reduzir == -2f && MainScript.dificuldade < 1)
 					{
-						relativeForce2 = Vector3.forward * 180f;
+						relativeForce = Vector3.forward * 180f;
 					}
 				}
 				else
 				{
 					if (reduzir == -1f)
 					{
-						relativeForce2 = Vector3.forward * 300f;
+						relativeForce = Vector3.forward * 300f;
 					}
 					if (reduzir == -2f)
 					{
-						relativeForce2 = Vector3.forward * 180f;
+						relativeForce = Vector3.forward * 180f;
 					}
 				}
-				rigidbody.AddRelativeForce(relativeForce2);
+				rigidbody.AddRelativeForce(relativeForce);
 			}
-			if (!flag)
+			if (!noChao)
 			{
 				count--;
 				if (count < 0)
@@ -523,26 +523,26 @@ public class acelera : MonoBehaviour, IComparable
 
 	public int CompareTo(object obj)
 	{
-		acelera acelera = (acelera)obj;
-		if (acelera == null)
+		acelera outro = (acelera)obj;
+		if (outro == null)
 		{
 			return 1;
 		}
 		if (finished)
 		{
-			return acelera.finished ? tempototal.CompareTo(acelera.tempototal) : -1;
+			return outro.finished ? tempototal.CompareTo(outro.tempototal) : -1;
 		}
 		else
 		{
-			if (acelera.voltas > voltas)
+			if (outro.voltas > voltas)
 			{
 				return 1;
 			}
-			if (acelera.waypassed > waypassed)
+			if (outro.waypassed > waypassed)
 			{
 				return 1;
 			}
-			if (acelera.voltas == voltas && acelera.waypassed == waypassed)
+			if (outro.voltas == voltas && outro.waypassed == waypassed)
 			{
 				return 0;
 			}
@@ -553,42 +553,42 @@ public class acelera : MonoBehaviour, IComparable
 	public void CriarRodas(int tipoDaRoda)
 	{
 		WheelFrictionCurve wheelFrictionCurve = default(WheelFrictionCurve);
-		GameObject gameObject = null;
+		GameObject modeloRoda = null;
 		if (player || onlinemode)
 		{
 			switch (tipoDaRoda)
 			{
 			case 0:
-				gameObject = (GameObject)Resources.Load("roda1");
+				modeloRoda = (GameObject)Resources.Load("roda1");
 				break;
 			case 1:
-				gameObject = (GameObject)Resources.Load("roda2");
+				modeloRoda = (GameObject)Resources.Load("roda2");
 				break;
 			case 2:
-				gameObject = (GameObject)Resources.Load("roda3");
+				modeloRoda = (GameObject)Resources.Load("roda3");
 				break;
 			case 3:
-				gameObject = (GameObject)Resources.Load("roda4");
+				modeloRoda = (GameObject)Resources.Load("roda4");
 				break;
 			case 4:
-				gameObject = (GameObject)Resources.Load("roda5");
+				modeloRoda = (GameObject)Resources.Load("roda5");
 				break;
 			case 5:
-				gameObject = (GameObject)Resources.Load("roda6");
+				modeloRoda = (GameObject)Resources.Load("roda6");
 				break;
 			default:
-				gameObject = (GameObject)Resources.Load("roda7");
+				modeloRoda = (GameObject)Resources.Load("roda7");
 				break;
 			}
 		}
 		else
 		{
-			gameObject = (GameObject)Resources.Load("roda1");
+			modeloRoda = (GameObject)Resources.Load("roda1");
 		}
 		Rodas = new GameObject[4];
 		for (int i = 0; i < ColiderRodas.Length; i++)
 		{
-			Rodas[i] = (GameObject)Instantiate(gameObject, ColiderRodas[i].transform.position + ColiderRodas[i].transform.up * -0.2f, ColiderRodas[i].transform.rotation);
+			Rodas[i] = (GameObject)Instantiate(modeloRoda, ColiderRodas[i].transform.position + ColiderRodas[i].transform.up * -0.2f, ColiderRodas[i].transform.rotation);
 			Rodas[i].transform.parent = transform;
 			wheelFrictionCurve.extremumSlip = ColiderRodas[i].sidewaysFriction.extremumSlip;
 			wheelFrictionCurve.extremumValue = ColiderRodas[i].sidewaysFriction.extremumValue;
