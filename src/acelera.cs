@@ -316,7 +316,7 @@ public class acelera : MonoBehaviour, IComparable
 			}
 			else
 			{
-				sombra.transform.position = new Vector3(1.00000002E+08f, 0f, 0f);
+				sombra.transform.position = new Vector3(100000000f, 0f, 0f);
 			}
 		}
 		motor.volume = 0f;
