@@ -346,7 +346,7 @@ public class acelera : MonoBehaviour, IComparable
 					Rodas[3].transform.Rotate(Vector3.right, velocity);
 				}
 				motor.pitch = motore / 2000f + 0.8f;
-				motor.volume = (motore / 2000f - 0.08f) * MainScript.volumefx * ((!player) ? 0.8f : 1f);
+				motor.volume = (motore / 2000f - 0.08f) * MainScript.volumefx * (player ? 1f : 0.8f);
 			}
 			else
 			{
@@ -397,8 +397,7 @@ public class acelera : MonoBehaviour, IComparable
 			}
 			else
 			{
-				float reducao = 0f;
-				reducao = ((!(reduzir < -1f)) ? reduzir : (-1f));
+				float reducao = (reduzir < -1f) ? -1f : reduzir;
 				motore = numero_magico_aceleracao - reducao * (rigidbody.velocity.magnitude / iaerrorfix);
 				if (motore < 100f)
 				{
