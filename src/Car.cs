@@ -392,7 +392,7 @@ public class Car : MonoBehaviour {
 		}
 
 		rigidbody.centerOfMass = CenterofGravity;
-		times = (OficialTimer)gameObject.GetComponent<OficialTimer>();
+		times = gameObject.GetComponent<OficialTimer>();
 		tempdrag=rigidbody.drag;
 	}
 
