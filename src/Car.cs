@@ -586,7 +586,8 @@ public class Car : MonoBehaviour {
 		SetWeel(w3,ref grip1,false);
 		SetWeel(w4,ref grip2,false);
 		
-		// The grip values are filled by reference but never read afterwards.
+		// The grip values are passed by reference, but SetWeel never sets them and they are not read
+		// afterwards.
 		SetWeel(w1,ref grip4,true);
 		SetWeel(w2,ref grip3,true);
 	}
