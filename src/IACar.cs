@@ -211,7 +211,7 @@ public class IACar : MonoBehaviour
 			recoverydelay = 0.0f;
 			recoverstart = false;
 			rigidbody.isKinematic = false;
-			if ((bool)PlayerWay)
+			if (PlayerWay)
 				PlayerWay.transform.position = transform.position;
 		}
 
