@@ -66,7 +66,7 @@ public class HUDController : MonoBehaviour
 
 	private OficialTimer[] ot;
 	private float firstplace;
-	private PositionControl teste;
+	private PositionControl positionControl;
 	/// <summary>
 	/// Overwritten in Start with the scene's time scale, so unpausing and leaving restore that
 	/// value rather than 5.
@@ -110,8 +110,8 @@ public class HUDController : MonoBehaviour
 		mytimescale = Time.timeScale;
 		onetime = true;
 		camstate = 0;
-		if (!teste) {
-			teste = (PositionControl)FindObjectOfType (typeof(PositionControl));
+		if (!positionControl) {
+			positionControl = (PositionControl)FindObjectOfType (typeof(PositionControl));
 		}
 		if (MainScript.controle) {
 
@@ -197,7 +197,7 @@ public class HUDController : MonoBehaviour
 			NetworkRecords.bestLap = PlayerStatus.BestLapTime.ToString();
 			
 			if (check) {
-				teste.sair ();
+				positionControl.sair ();
 				manager.BringIn ("TELA VITORIA 01");
 				// Positions 1 to 3 index the trophy array at position minus one, so it needs three
 				// entries in placing order.
@@ -317,7 +317,7 @@ public class HUDController : MonoBehaviour
 			posicoes [PlayerStatus.position - 1].color = Color.red;
 			btimes [PlayerStatus.position - 1].color = Color.red;
 			ttimes [PlayerStatus.position - 1].color = Color.red;
-			ot = teste.CarrosT;
+			ot = positionControl.CarrosT;
 			for (int i=0; i<posicoes.Length; i++) {
 				// Rows beyond the number of cars, or with no car, are hidden.
 				if (i >= ot.Length || ot [i] == null) {
