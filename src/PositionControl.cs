@@ -41,7 +41,6 @@ public class PositionControl : MonoBehaviour
 		MainScript.ultimoindexplayer = inst.playercar;
 	}
 	
-	// Update is called once per frame
 	void FixedUpdate ()
 	{
 		if (Time.timeScale < 1)

@@ -17,7 +17,6 @@ public class Skidwheed : MonoBehaviour
 		
 	}
 	
-	// Update is called once per frame
 	void FixedUpdate ()
 	{
 		// Does nothing in scenes without a Skidmarks object.
