@@ -24,7 +24,7 @@ public class clickmove : MonoBehaviour
 		{
 			turn = Input.GetAxis("Horizontal");
 			acell = Input.GetAxis("Vertical");
-			// IACar clears it once it has recovered the car.
+			// IACar clears it when it acts on it and starts the recovery.
 			if (zeeinput && InputControles.Recover())
 				recovery = true;
 		}
