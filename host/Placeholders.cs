@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// The placeholders that stand in for the game's art: car and track-piece prefabs (empty objects with the
-/// scripts and named parts the code looks up) and the resources loaded by name. They hold no game rule.
+/// scripts and named parts the code looks up). They hold no game rule.
 /// </summary>
 public static partial class Placeholders
 {
