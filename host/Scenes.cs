@@ -4,8 +4,8 @@ using System.Reflection;
 using UnityEngine;
 
 /// <summary>
-/// The scene builders: each does what the scene file did. It creates the objects, adds the project's scripts,
-/// sets their inspector fields and registers the placeholders. A scene is built by the method of its name;
+/// The scene builders: each does what the scene file did. It creates the objects, adds the project's scripts
+/// and sets their inspector fields. A scene is built by the method of its name;
 /// the official race scenes of MainScript.cenasGameplay share one builder.
 /// </summary>
 public static partial class Scenes
