@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>The rules that the project's restored classes carry and the jobs rest on.</summary>
+/// <summary>The rules that the project's restored classes carry.</summary>
 public class RulesTests : GameTest
 {
 	[Fact]
