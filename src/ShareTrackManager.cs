@@ -11,7 +11,7 @@ public class ShareTrackManager : ServerManager
 	public static string FIELD_COUNTRY = "country";
 	public static string FIELD_CONTENT = "content";
 	public static string FIELD_ACTION = "action";
-	public static string FIELD_FILE_UPDATE = "fileUpload";
+	public static string FIELD_FILE_UPLOAD = "fileUpload";
 	public static string FIELD_CREATED_BY = "createdBy";
 	public static string FIELD_PLATFORM = "platform";
 	public static string FIELD_VERSION = "version";
@@ -169,7 +169,7 @@ public class ShareTrackManager : ServerManager
 		byte[] bytes = tmp.EncodeToPNG();
 		UnityEngine.Object.Destroy(tex);
 		UnityEngine.Object.Destroy(tmp);
-		_submit.AddBinaryField(FIELD_FILE_UPDATE, bytes, imgName + ".png", "image/png");
+		_submit.AddBinaryField(FIELD_FILE_UPLOAD, bytes, imgName + ".png", "image/png");
 		if(camera3D != null)
 		{
 			camera3D.depth = -100f;
