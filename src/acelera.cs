@@ -340,9 +340,9 @@ public class acelera : MonoBehaviour, IComparable
 				oldrotation = transform.localRotation;
 				if (Time.timeScale > 0f)
 				{
-					Rodas[0].transform.Rotate(Vector3.right, 0f - velocity);
+					Rodas[0].transform.Rotate(Vector3.right, -velocity);
 					Rodas[1].transform.Rotate(Vector3.right, velocity);
-					Rodas[2].transform.Rotate(Vector3.right, 0f - velocity);
+					Rodas[2].transform.Rotate(Vector3.right, -velocity);
 					Rodas[3].transform.Rotate(Vector3.right, velocity);
 				}
 				motor.pitch = motore / 2000f + 0.8f;
