@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -23,8 +22,6 @@ public class RecordViewer : MonoBehaviour
     public UISlider grip;
     public UISlider handling;
     public UISlider speed;
-
-    private static Dictionary<string, int> ac;
 
     public void UpdateRecordInfo(Record record)
     {
